@@ -1,0 +1,7 @@
+namespace Applications.Epu.Businesslogic.SmartEpu.SmartFoilHole
+{
+    public interface IHandleFoilHoleSelection
+    {
+        void UpdateSelectedFoilHoles(string selectedFoilHoles);
+    }
+}

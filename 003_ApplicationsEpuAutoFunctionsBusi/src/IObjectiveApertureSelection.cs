@@ -1,0 +1,7 @@
+namespace Applications.Epu.AutoFunctions.BusinessLogic
+{
+  public interface IObjectiveApertureSelection
+  {
+    string UserSelectedObjectiveAperture { get; set; }
+  }
+}
