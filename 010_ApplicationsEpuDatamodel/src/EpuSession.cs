@@ -1,0 +1,7 @@
+namespace Applications.Epu.Datamodel
+{
+    public class EpuSession : IEpuSession
+    {
+        public ISample CurrentSample { get; set; } = new Sample();
+    }
+}

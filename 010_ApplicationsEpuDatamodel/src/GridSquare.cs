@@ -1,0 +1,7 @@
+namespace Applications.Epu.Datamodel
+{
+    public class GridSquare : IGridSquare
+    {
+        public int Id { get; set; }
+    }
+}

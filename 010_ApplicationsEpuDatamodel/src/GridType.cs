@@ -1,0 +1,8 @@
+namespace Applications.Epu.Datamodel
+{
+    public enum GridType
+    {
+        SquareGrid,
+        HexagonalGrid
+    }
+}
