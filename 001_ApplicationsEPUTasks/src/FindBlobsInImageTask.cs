@@ -5,9 +5,9 @@ using System.IO;
 using System.Linq;
 using Applications.Epu.Tasks;
 using Applications.SciencesAppsShared.Types.Extensions;
-using Fei.Applications.Common.Tasks;
-using Fei.Imaging;
-using Fei.Types;
+using Rendario.Applications.Common.Tasks;
+using Rendario.Imaging;
+using Rendario.Types;
 
 namespace Applications.EPU.Tasks
 {

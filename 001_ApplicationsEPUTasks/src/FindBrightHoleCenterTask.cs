@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using Fei.Applications.Common.Algorithms;
-using Fei.Applications.Common.Logging;
-using Fei.Applications.Common.Tasks;
-using Fei.Imaging;
-using Fei.Types;
+using Rendario.Applications.Common.Algorithms;
+using Rendario.Applications.Common.Logging;
+using Rendario.Applications.Common.Tasks;
+using Rendario.Imaging;
+using Rendario.Types;
 
 namespace Applications.EPU.Tasks
 {

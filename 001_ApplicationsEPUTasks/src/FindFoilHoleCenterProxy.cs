@@ -2,14 +2,13 @@ using System;
 using System.Collections.Generic;
 using Applications.EPU.Tasks;
 using Applications.Epu.Datamodel;
-using Fei;
-using Fei.Applications.Common.CalibrationsAccess;
-using Fei.Applications.Common.Services;
-using Fei.Applications.Common.Tasks;
-using Fei.Imaging.RIA;
-using Fei.SharedObjects;
-using Fei.Types;
-using FindFoilHoleCenterTask = Fei.Applications.Common.Tasks.FindFoilHoleCenterTask;
+using Rendario;
+using Rendario.Applications.Common.CalibrationsAccess;
+using Rendario.Applications.Common.Services;
+using Rendario.Applications.Common.Tasks;
+using Rendario.SharedObjects;
+using Rendario.Types;
+using FindFoilHoleCenterTask = Rendario.Applications.Common.Tasks.FindFoilHoleCenterTask;
 
 namespace Applications.Epu.Tasks
 {

@@ -1,6 +1,6 @@
-using Fei.Applications.Common.Tasks;
-using Fei.Imaging;
-using Fei.Types;
+using Rendario.Applications.Common.Tasks;
+using Rendario.Imaging;
+using Rendario.Types;
 
 namespace Applications.EPU.Tasks
 {

@@ -1,5 +1,5 @@
-using Fei.SharedObjects;
-using Fei.Types;
+using Rendario.SharedObjects;
+using Rendario.Types;
 
 namespace Applications.Epu.Tasks
 {
