@@ -1,0 +1,8 @@
+// Stand-in for Rendario.SharedObjects (the maker's microscope data objects): the image acquisition settings.
+namespace Rendario.SharedObjects
+{
+    public class Acquisition
+    {
+        public Camera Camera { get; set; } = new Camera();
+    }
+}
