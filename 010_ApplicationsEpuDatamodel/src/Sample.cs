@@ -1,8 +1,16 @@
+using System.Collections.Generic;
+using Rendario.Applications.Common.Omp.Interface.ExperimentSettings;
+using Rendario.Applications.Common.Services;
+
 namespace Applications.Epu.Datamodel
 {
     public class Sample : ISample
     {
         public FilterHolesSettings FilterHolesSettings { get; set; } = new FilterHolesSettings();
         public GridType GridType { get; set; }
+
+        public Dictionary<ExperimentSettingsId, MicroscopeSettings> MicroscopeSettingsById { get; } = new Dictionary<ExperimentSettingsId, MicroscopeSettings>();
+
+        public MicroscopeSettings GetMicroscopeSettings(ExperimentSettingsId id) => MicroscopeSettingsById[id];
     }
 }

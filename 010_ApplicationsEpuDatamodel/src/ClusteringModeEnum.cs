@@ -1,0 +1,8 @@
+namespace Applications.Epu.Datamodel
+{
+    public enum ClusteringModeEnum
+    {
+        None,
+        ByRadius
+    }
+}

@@ -1,0 +1,6 @@
+namespace Applications.Epu.Datamodel
+{
+    public interface IDriftStabilizationArea
+    {
+    }
+}

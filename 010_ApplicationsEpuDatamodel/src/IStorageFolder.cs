@@ -1,0 +1,7 @@
+namespace Applications.Epu.Datamodel
+{
+    public interface IStorageFolder
+    {
+        string Path { get; }
+    }
+}
