@@ -1,6 +1,5 @@
 using Rendario;
 using Rendario.SharedObjects;
-using Rendario.Applications.Common.Types;
 using Applications.Epu.Datamodel;
 using Rendario.Applications.Common.Tasks;
 

@@ -1,6 +1,5 @@
 using System;
 using Rendario;
-using Rendario.Applications.Common.Types;
 using Applications.Epu.Datamodel;
 using Rendario.Applications.Common.Tasks;
 

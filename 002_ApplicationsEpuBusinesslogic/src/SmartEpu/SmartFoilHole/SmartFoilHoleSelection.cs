@@ -9,7 +9,6 @@ using Applications.SciencesAppsShared.DecisionService.Decisions;
 using Applications.SciencesAppsShared.DMP.BusinessLogic.Interfaces;
 using Rendario.Applications.Common.Logging;
 using Rendario.Applications.Common.Omp.Interface.ExperimentSettings;
-using Rendario.Applications.Common.Omp.Interface.Interface.ExperimentSettings;
 using Rendario.SharedObjects;
 using Newtonsoft.Json;
 using System;
