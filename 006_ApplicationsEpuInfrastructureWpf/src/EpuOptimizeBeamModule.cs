@@ -5,7 +5,7 @@ using ToolReadiness.Client;
 using Applications.Epu.InfrastructureWpf.Helpers;
 using TemApp.Core.Utilities.Dispose;
 using Applications.SciencesAppsShared.Infrastructure.Common;
-using Microsoft.Practices.Unity;
+using Unity.Injection;
 using Rendario.Applications.Common.Services;
 
 namespace Applications.Epu.InfrastructureWpf

@@ -7,6 +7,7 @@ using Rendario.Applications.Common.Types;
 using Rendario.SharedObjects;
 using Applications.SciencesAppsShared.Types;
 using Applications.SciencesAppsShared.Types.Helpers;
+using Applications.SciencesAppsShared.InfrastructureWpf.Annotations;
 using ToolReadiness.Client.Interfaces;
 using ToolReadiness.Shared.Models;
 using ToolReadiness.Shared.Models.ServerSentEvents.Dto;
