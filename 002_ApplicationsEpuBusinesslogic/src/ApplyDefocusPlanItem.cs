@@ -1,5 +1,6 @@
 using Rendario;
 using Rendario.SharedObjects;
+using Rendario.Applications.Common.Types;
 using Applications.Epu.Datamodel;
 using Rendario.Applications.Common.Tasks;
 

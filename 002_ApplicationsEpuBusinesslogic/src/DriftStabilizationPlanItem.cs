@@ -1,6 +1,7 @@
 using System.Drawing;
 using Rendario;
 using Rendario.SharedObjects;
+using Rendario.Applications.Common.Types;
 using Applications.Epu.Datamodel;
 using Rendario.Applications.Common.Tasks;
 

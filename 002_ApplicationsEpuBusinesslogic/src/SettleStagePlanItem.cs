@@ -1,5 +1,6 @@
 using System;
 using Rendario;
+using Rendario.Applications.Common.Types;
 using Applications.Epu.Datamodel;
 using Rendario.Applications.Common.Tasks;
 
