@@ -3,5 +3,7 @@ namespace Applications.Epu.Datamodel
     public interface IEpuSession
     {
         ISample CurrentSample { get; }
+        int? AutoloaderSlot { get; set; }
+        string AutoloaderDescription { get; set; }
     }
 }

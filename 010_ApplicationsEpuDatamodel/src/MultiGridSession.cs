@@ -1,0 +1,7 @@
+namespace Applications.Epu.Datamodel
+{
+    public class MultiGridSession : IMultiGridSession
+    {
+        public string AthenaUserName { get; set; }
+    }
+}
