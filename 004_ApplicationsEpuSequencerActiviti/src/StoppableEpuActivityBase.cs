@@ -1,0 +1,12 @@
+using Rendario.Applications.Common.Services;
+
+namespace Applications.Epu.Sequencer.Activities
+{
+    public abstract class StoppableEpuActivityBase : EpuActivityBase
+    {
+        protected StoppableEpuActivityBase(string name, IStatusUpdateService statusUpdateService)
+            : base(name, statusUpdateService)
+        {
+        }
+    }
+}

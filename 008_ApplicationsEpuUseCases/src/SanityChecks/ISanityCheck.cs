@@ -1,0 +1,9 @@
+namespace Applications.Epu.UseCases.SanityChecks
+{
+    using TemApp.Core.Utilities.Tasks;
+
+    public interface ISanityCheck
+    {
+        Result Check();
+    }
+}
