@@ -12,5 +12,7 @@ namespace Applications.Epu.Datamodel
         public ClusteringModeEnum ClusteringMode { get; set; }
         public IDMPSession DMPSession { get; set; } = new DMPSession();
         public IStorageFolder CurrentStorageFolder { get; set; } = new StorageFolder();
+        public int? AutoloaderSlot { get; set; }
+        public string AutoloaderDescription { get; set; }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using Rendario.Applications.Common.Types;
+using Rendario.SharedObjects;
 
 namespace Applications.Epu.Datamodel
 {
@@ -21,5 +23,11 @@ namespace Applications.Epu.Datamodel
         }
 
         private readonly object transactionLock = new object();
+        public bool HasImage { get; set; }
+        public ManagedObjectState State { get; set; }
+        public int AtlasNodeId { get; set; }
+        public DateTime Created { get; set; }
+        public StagePosition StagePosition { get; set; }
+        public bool Selected { get; set; }
     }
 }

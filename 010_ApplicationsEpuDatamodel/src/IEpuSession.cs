@@ -12,5 +12,7 @@ namespace Applications.Epu.Datamodel
         ClusteringModeEnum ClusteringMode { get; }
         IDMPSession DMPSession { get; }
         IStorageFolder CurrentStorageFolder { get; }
+        int? AutoloaderSlot { get; set; }
+        string AutoloaderDescription { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Rendario.Applications.Common.Types;
 
 namespace Applications.Epu.Datamodel
 {
@@ -11,5 +12,8 @@ namespace Applications.Epu.Datamodel
         void Transaction(Action action);
         string GridSquareImagePath { get; }
         bool IsSmartHoleSelectionDecisionKnown { get; set; }
+        bool HasImage { get; }
+        ManagedObjectState State { get; }
+        int AtlasNodeId { get; }
     }
 }

@@ -1,5 +1,6 @@
 using Rendario.Applications.Common.Omp.Interface.ExperimentSettings;
 using Rendario.Applications.Common.Services;
+using System.Collections.Generic;
 
 namespace Applications.Epu.Datamodel
 {
@@ -9,5 +10,8 @@ namespace Applications.Epu.Datamodel
         GridType GridType { get; }
 
         MicroscopeSettings GetMicroscopeSettings(ExperimentSettingsId id);
+        string AtlasId { get; set; }
+        IEnumerable<IGridSquare> GridSquares { get; }
+        IGridSquaresManager ManageGridSquares();
     }
 }

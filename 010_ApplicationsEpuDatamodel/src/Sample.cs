@@ -12,5 +12,8 @@ namespace Applications.Epu.Datamodel
         public Dictionary<ExperimentSettingsId, MicroscopeSettings> MicroscopeSettingsById { get; } = new Dictionary<ExperimentSettingsId, MicroscopeSettings>();
 
         public MicroscopeSettings GetMicroscopeSettings(ExperimentSettingsId id) => MicroscopeSettingsById[id];
+        public string AtlasId { get; set; }
+        public IEnumerable<IGridSquare> GridSquares { get; internal set; } = new IGridSquare[0];
+        public IGridSquaresManager ManageGridSquares() => new GridSquaresManager(this);
     }
 }

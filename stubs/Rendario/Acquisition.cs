@@ -3,6 +3,6 @@ namespace Rendario.SharedObjects
 {
     public class Acquisition
     {
-        public Camera Camera { get; set; } = new Camera();
+        public AcquisitionCamera Camera { get; set; } = new AcquisitionCamera();
     }
 }
