@@ -3,5 +3,6 @@ namespace Applications.Epu.Datamodel
     public interface IEpuSession
     {
         ISample CurrentSample { get; }
+        int? NumberOfTargetLocationsToSelect { get; }
     }
 }

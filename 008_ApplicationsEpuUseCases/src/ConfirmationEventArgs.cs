@@ -1,0 +1,10 @@
+using System;
+
+namespace Applications.Epu.UseCases
+{
+    /// <summary>Asks the operator to confirm an action.</summary>
+    public class ConfirmationEventArgs : EventArgs
+    {
+        public bool Confirmed { get; set; }
+    }
+}

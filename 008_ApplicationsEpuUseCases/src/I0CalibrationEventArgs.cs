@@ -1,0 +1,10 @@
+using System;
+
+namespace Applications.Epu.UseCases
+{
+    /// <summary>Asks the operator whether to continue although the I0 calibration is missing.</summary>
+    public class I0CalibrationEventArgs : EventArgs
+    {
+        public bool ContinueWithoutCalibration { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Applications.Epu.UseCases
+{
+    /// <summary>Tells when the data of the EPU session was stored or changed.</summary>
+    public interface ISessionDataSyncService
+    {
+        event EventHandler SessionDataStored;
+
+        event EventHandler SessionDataChanged;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Applications.Epu.Datamodel
+{
+    public class AutoFunctionArea : IAutoFunctionArea
+    {
+        public string Recurrence { get; set; }
+        public double RecurrenceDistance { get; set; }
+        public string FocusWith { get; set; }
+        public bool UseAutoStigmate { get; set; }
+    }
+}
