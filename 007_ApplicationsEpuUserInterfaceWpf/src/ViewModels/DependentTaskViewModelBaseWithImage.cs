@@ -2,12 +2,10 @@ using Applications.Epu.Datamodel;
 using Applications.Epu.UserInterfaceWpf.Models;
 using Applications.Epu.UserInterfaceWpf.Utility;
 using Applications.Epu.UseCases;
-using Applications.SciencesAppsShared.Infrastructure.Common.Logging;
 using Applications.SciencesAppsShared.InfrastructureWpf.Annotations;
 using Applications.SciencesAppsShared.InfrastructureWpf.Behaviors;
 using Applications.SciencesAppsShared.InfrastructureWpf.Utils;
 using Applications.SciencesAppsShared.InfrastructureWpf.ViewModels;
-using Applications.SciencesAppsShared.Types;
 using Rendario.Applications.Common.Types;
 
 namespace Applications.Epu.UserInterfaceWpf.ViewModels
@@ -18,19 +16,20 @@ namespace Applications.Epu.UserInterfaceWpf.ViewModels
     ///     unless an AoI is defined. 
     /// </summary>
     /// <typeparam name="T">The viewmodel content type.</typeparam>
-    public abstract class DependentTaskViewModelBase<T> : EpuTaskViewModelBase<T>, IOptionalAware
+    public abstract class DependentTaskViewModelBaseWithImage<T> : EpuTaskViewModelBaseWithImage<T>, IOptionalAware
     {
         private bool isAvailable;
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="DependentTaskViewModelBase{T}"/> class.
+        /// Initializes a new instance of the <see cref="DependentTaskViewModelBaseWithImage{T}"/> class.
         /// </summary>
         /// <param name="epuDataService">The <see cref="IEpuDataService"/>, whos data is changed by this task.</param>
         /// <param name="sessionDataSyncService">Offer access to sessions.</param>
         /// <param name="task">The enterable task this viewmodel is for.</param>
         /// <param name="startupManager"><see cref="IStartupManager"/></param>
-        protected DependentTaskViewModelBase([NotNull] IEpuDataService epuDataService, [NotNull] ISessionDataSyncService sessionDataSyncService, [CanBeNull] IEnterableTask<T> task, [NotNull] IStartupManager startupManager)
-            : base(task, startupManager)
+        /// <param name="imageExporter">Exports the shown image.</param>
+        protected DependentTaskViewModelBaseWithImage([NotNull] IEpuDataService epuDataService, [NotNull] ISessionDataSyncService sessionDataSyncService, [CanBeNull] IEnterableTask<T> task, [NotNull] IStartupManager startupManager, [NotNull] IImageExporter imageExporter)
+            : base(task, startupManager, imageExporter)
         {
             Guard.ArgumentNotNull(epuDataService, nameof(epuDataService));
             Guard.ArgumentNotNull(sessionDataSyncService, nameof(sessionDataSyncService));

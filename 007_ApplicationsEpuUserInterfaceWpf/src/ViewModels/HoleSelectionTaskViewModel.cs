@@ -157,6 +157,7 @@ namespace Applications.Epu.UserInterfaceWpf.ViewModels
             Task.RedoConfirmationInteractionRequested += Task_RedoConfirmationInteractionRequested;
             this.Bind(Task).Property(x => x.SelectionBrushActive).To(x => x.SelectionBrushActivated).TwoWay();
             this.Bind(Task).Property(x => x.AutoPrepStatus).To(x => x.AutoPrepStatus).TwoWay();
+            PropertyChanged += OnPropertyChanged;
         }
 
         public AutoPrepStatus AutoPrepStatus

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Applications.Epu.Datamodel;
 using Applications.SciencesAppsShared.InfrastructureWpf.Annotations;
-using Applications.SciencesAppsShared.UserInterfaceWpf.Common.Core;
 using Rendario.Applications.Common.Types;
 
 namespace Applications.Epu.UserInterfaceWpf.Models.LocationSelection

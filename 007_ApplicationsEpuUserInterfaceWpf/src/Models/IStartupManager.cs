@@ -1,0 +1,7 @@
+namespace Applications.Epu.UserInterfaceWpf.Models
+{
+    public interface IStartupManager
+    {
+        bool IsInitializing { get; }
+    }
+}

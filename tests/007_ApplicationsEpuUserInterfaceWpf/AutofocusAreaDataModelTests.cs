@@ -1,0 +1,28 @@
+using Applications.Epu.Datamodel;
+using Applications.Epu.UserInterfaceWpf.Models.LocationSelection;
+using Xunit;
+
+namespace Tests.UserInterfaceWpf
+{
+    public class AutofocusAreaDataModelTests
+    {
+        [Fact]
+        public void ReadsAndWritesTheAreaSettings()
+        {
+            var area = new AutoFunctionArea { Recurrence = "Always", FocusWith = "ObjectiveLens" };
+            var model = new AutofocusAreaDataModel(area);
+            Assert.Equal("Always", model.Recurrence);
+            Assert.Equal("ObjectiveLens", model.FocusWith);
+
+            model.Recurrence = "AfterDistance";
+            model.RecurrenceDistance = 25.0;
+            model.FocusWith = "FocusWithZStage";
+            model.UseAutoStigmate = true;
+
+            Assert.Equal("AfterDistance", area.Recurrence);
+            Assert.Equal(25.0, area.RecurrenceDistance);
+            Assert.Equal("FocusWithZStage", area.FocusWith);
+            Assert.True(area.UseAutoStigmate);
+        }
+    }
+}
