@@ -14,5 +14,6 @@ namespace Applications.Epu.Datamodel
         public IStorageFolder CurrentStorageFolder { get; set; } = new StorageFolder();
         public int? AutoloaderSlot { get; set; }
         public string AutoloaderDescription { get; set; }
+        public int? NumberOfTargetLocationsToSelect { get; set; }
     }
 }

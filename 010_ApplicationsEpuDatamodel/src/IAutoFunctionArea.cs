@@ -1,5 +1,6 @@
 namespace Applications.Epu.Datamodel
 {
+    /// <summary>The settings of an auto function's area in the target area template (e.g. where and how to autofocus).</summary>
     public interface IAutoFunctionArea
     {
         string Recurrence { get; set; }

@@ -14,5 +14,6 @@ namespace Applications.Epu.Datamodel
         IStorageFolder CurrentStorageFolder { get; }
         int? AutoloaderSlot { get; set; }
         string AutoloaderDescription { get; set; }
+        int? NumberOfTargetLocationsToSelect { get; }
     }
 }
