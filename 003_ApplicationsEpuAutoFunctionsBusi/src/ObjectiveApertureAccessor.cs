@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Applications.SciencesAppsShared.Types.Helpers;
-using Fei.Applications.Common.Omp.Interface;
+using Rendario.Applications.Common.Omp.Interface;
 
 namespace Applications.Epu.AutoFunctions.BusinessLogic;
 

@@ -9,10 +9,10 @@ using Applications.SciencesAppsShared.Types.AtlasAlignment;
 using Applications.SciencesAppsShared.Types.Helpers;
 using Applications.SciencesAppsShared.Types.MicroscopeConfig;
 using Applications.SciencesAppsShared.Types.Services;
-using Fei.Applications.Common.CalibrationsAccess;
-using Fei.Applications.Common.Omp.Interface;
-using Fei.Applications.Common.Services;
-using Fei.Applications.Common.Tasks;
+using Rendario.Applications.Common.CalibrationsAccess;
+using Rendario.Applications.Common.Omp.Interface;
+using Rendario.Applications.Common.Services;
+using Rendario.Applications.Common.Tasks;
 using Applications.Epu.InfrastructureWpf.Helpers;
 using TemApp.Core.Utilities.Extensions;
 

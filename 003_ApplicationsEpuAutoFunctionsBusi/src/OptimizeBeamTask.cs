@@ -16,6 +16,7 @@ using Rendario;
 using Rendario.Applications.Common.CalibrationsAccess;
 using Rendario.Applications.Common.Logging;
 using Rendario.Applications.Common.Omp.Interface;
+using Rendario.Applications.Common.Omp.Interface.ExperimentSettings;
 using Rendario.Applications.Common.Services;
 using Rendario.Applications.Common.Tasks;
 using Rendario.Applications.Common.Types;

@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using Applications.Epu.AutoFunctions.BusinessLogic;
+using Applications.Epu.InfrastructureWpf.Helpers;
+using Applications.SciencesAppsShared.AutoFunctions.BusinessLogic.Tasks;
+using Applications.SciencesAppsShared.GridAtlas.BussinessLogic.AtlasImport;
+using Applications.SciencesAppsShared.GridAtlas.Datamodel;
+using Applications.SciencesAppsShared.RuntimeChecks.BusinessLogic;
+using Applications.SciencesAppsShared.Types.AtlasAlignment;
+using Applications.SciencesAppsShared.Types.Helpers;
+using Applications.SciencesAppsShared.Types.MicroscopeConfig;
+using Applications.SciencesAppsShared.Types.Services;
+using Rendario.Applications.Common.CalibrationsAccess;
+using Rendario.Applications.Common.Omp.Interface;
+using Rendario.Applications.Common.Services;
+using Rendario.Applications.Common.Tasks;
+using Rendario.SharedObjects;
+using ToolReadiness.Shared.Models;
+using Xunit;
+using static Rendario.Applications.Common.Tasks.TaskExecutionStatus;
+
+namespace Tests.AutoFunctions
+{
+    [Collection("Demo microscope")]
+    public class OptimizeBeamAutoFunctionTests
+    {
+        private static readonly Instrument Scope = OmpFactory.Instrument;
+        private readonly ApertureMechanism objective = ObjectiveApertureAccessorTests.Mechanism(ApertureMechanismId.ObjectiveAperture);
+        private readonly List<string> reports = new List<string>();
+        private readonly Executor executor = new Executor();
+        private readonly AtlasImportService atlases = new AtlasImportService();
+        private readonly RuntimeChecksManager runtimeChecks = new RuntimeChecksManager();
+        private readonly ObjectiveApertureSelection selection = new ObjectiveApertureSelection { UserSelectedObjectiveAperture = "70" };
+        private readonly BlockingCollection<TaskExecutionStatus> states = new BlockingCollection<TaskExecutionStatus>();
+        private readonly OptimizeBeamAutoFunction autoFunction;
+
+        public OptimizeBeamAutoFunctionTests()
+        {
+            Scope.Presets.Clear();
+            Scope.Presets["Orig"] = Preset(5, 0.4);
+            Scope.Presets["Relax"] = Preset(5, 0.5);
+            Scope.Presets["Data Acquisition"] = Preset(5, 0.5);
+            Scope.Presets["Atlas"] = Preset(1, 0.5);
+            Scope.Stage.EucentricHeight = 0;
+            Scope.Stage.MoveTo(new StagePosition { X = 1e-4, Z = 30e-6 });
+            objective.Retract();
+            var status = new StatusUpdateService();
+            status.Reported += (_, message) => reports.Add(message);
+            autoFunction = new OptimizeBeamAutoFunction(new InstrumentLockService(), status, null, executor, new OpticsSettingsService(), selection,
+                new ObjectiveApertureAccessor(), new ObjectiveApertureOperatorFactory(), new MicroscopeConfigRepository(), new TaskExecutionService(),
+                new Valves(), new TacAfTaskFactory(), new AcquireImageTaskFactory(Scope.Camera), atlases, new CalibrationService(),
+                new AlignmentTransformationApplier(), new StagePositionTracker(), runtimeChecks, new ConfigHelper());
+            autoFunction.StateChanged += (_, state) => states.Add(state);
+        }
+
+        [Fact]
+        public void OptimizeBeamRunsToCompletionThroughItsTwoPauses()
+        {
+            executor.VacuumRequested = true;
+            var transformation = new AtlasAlignmentTransformation { OffsetX = 5e-6, OffsetY = -2e-6 };
+            atlases.AcquireAtlas(1, "atlas", new Atlas(new IAtlasNode[0], new int[0], Scope.Camera.Acquire(new Acquisition())) { AtlasAlignmentTransformation = transformation });
+            var images = new List<string>();
+            autoFunction.ImageAvailable += (_, e) => images.Add(e.Description);
+            bool relaxApplied = false, checkSuspended = false;
+            executor.OnExecute = () =>
+            {
+                relaxApplied = Scope.CurrentOptics.Intensity == 0.5;
+                checkSuspended = runtimeChecks.IsSuspended(Constants.LensSeriesRuntimeCheckId);
+                Scope.CurrentOptics.SpotIndex = 7;
+            };
+
+            Assert.Equal(Completed, Run(() => autoFunction.SetVacuumPixelPosition(new Point(42, 32))));
+
+            Assert.Equal(new[] { "Atlas image for Optimize beam", "Hole image for Optimize beam" }, images);
+            Assert.Equal(1e-4 + 10e-9 + 5e-6, executor.Vacuum.Value.X, 12);
+            Assert.Equal(-2e-6, executor.Vacuum.Value.Y, 12);
+            Assert.Equal(0, executor.Site.Value.Z, 12);
+            Assert.Equal("70", objective.SelectedAperture.Name);
+            Assert.True(relaxApplied && checkSuspended);
+            Assert.False(runtimeChecks.IsSuspended(Constants.LensSeriesRuntimeCheckId));
+            Assert.Contains("The following preset optics were updated: Relax, Data Acquisition", reports);
+            Assert.Equal(new[] { 5, 7, 7, 1 }, new[] { "Orig", "Relax", "Data Acquisition", "Atlas" }.Select(p => Scope.Presets[p].Optics.SpotIndex));
+        }
+
+        [Fact]
+        public void WithoutAnAtlasOptimizeBeamStops()
+        {
+            executor.VacuumRequested = true;
+
+            Assert.Equal(Stopped, Run());
+            Assert.Contains("Please acquire an Atlas before starting Optimize Beam", reports);
+            Assert.True(executor.Cancelled);
+            Assert.False(executor.Executed);
+        }
+
+        [Theory]
+        [InlineData("70", "70", 0)]
+        [InlineData("70", "[None]", 1)]
+        [InlineData("[None]", "100", 1)]
+        public void ObjectiveApertureIsLeftAloneRetractedOrInsertedAsSelected(string inserted, string selected, int moves)
+        {
+            if (inserted != "[None]")
+            {
+                objective.Insert(inserted);
+            }
+
+            selection.UserSelectedObjectiveAperture = selected;
+            var objectiveMoves = 0;
+            objective.ApertureMechanismStateChanged += (_, e) => objectiveMoves += e.MechanismId == ApertureMechanismId.ObjectiveAperture ? 1 : 0;
+
+            Assert.Equal(Completed, Run());
+            Assert.Equal(selected, objective.SelectedAperture?.Name ?? "[None]");
+            Assert.Equal(moves, objectiveMoves);
+        }
+
+        [Fact]
+        public void FailingAutoEucentricFailsOptimizeBeam()
+        {
+            Scope.Stage.MoveTo(new StagePosition { Z = 1e-3 });
+
+            Assert.Equal(Failed, Run());
+            Assert.IsType<TaskFailedException>(autoFunction.Error);
+            Assert.Contains("AutoEucentric", autoFunction.Error.Message);
+        }
+
+        [Fact]
+        public void CancelStopsAutoEucentricAndCancelsTheAlignments()
+        {
+            Scope.Stage.MoveTo(new StagePosition { Z = 120e-6 });
+            EventHandler cancel = (_, _) => autoFunction.CancelOptimizeBeam();
+            Scope.Stage.PositionChanged += cancel;
+            try
+            {
+                Assert.Equal(Stopped, Run());
+            }
+            finally
+            {
+                Scope.Stage.PositionChanged -= cancel;
+            }
+
+            Assert.Equal(70e-6, Scope.Stage.Position.Z, 12);
+            Assert.True(executor.Cancelled);
+            Assert.False(executor.Executed);
+        }
+
+        [Theory]
+        [InlineData(AlignmentExecutionStatus.UserCancelled)]
+        [InlineData(AlignmentExecutionStatus.Failed)]
+        public void AlignmentsNotEndedFailOptimizeBeam(AlignmentExecutionStatus status)
+        {
+            executor.Status = status;
+
+            Assert.Equal(Failed, Run());
+            Assert.IsType<TaskFailedException>(autoFunction.Error);
+            Assert.Equal($"Alignments' completion status is {status}.", autoFunction.Error.Message);
+        }
+
+        private static MicroscopeSettings Preset(int spotIndex, double intensity) =>
+            new MicroscopeSettings { Optics = new Optics { SpotIndex = spotIndex, Intensity = intensity } };
+
+        /// <summary>Starts Optimize Beam and resumes it at each pause (after the given action for that pause) until it ends.</summary>
+        private TaskExecutionStatus Run(params Action[] atPauses)
+        {
+            autoFunction.Start();
+            for (var pauses = 0; ; )
+            {
+                Assert.True(states.TryTake(out var state, TimeSpan.FromSeconds(10)));
+                if (state == Paused)
+                {
+                    (pauses < atPauses.Length ? atPauses[pauses++] : () => { })();
+                    autoFunction.ResumeOptimizeBeam();
+                }
+                else if (state != Running)
+                {
+                    return state;
+                }
+            }
+        }
+
+        private class Valves : IAutomateColumnValvesService
+        {
+        }
+
+        private class Executor : IOptimizeBeamDatasetAlignmentsExecutor
+        {
+            public bool VacuumRequested, Executed, Cancelled;
+            public AlignmentExecutionStatus Status = AlignmentExecutionStatus.Ended;
+            public Action OnExecute = () => { };
+            public StagePosition? Vacuum, Site;
+
+            public Task<AlignmentExecutionStatus> ExecuteDatasetAlignmentsAsync(StagePosition? vacuumStagePosition, StagePosition? sacrificialArea)
+            {
+                (Executed, Vacuum, Site) = (true, vacuumStagePosition, sacrificialArea);
+                OnExecute();
+                return Task.FromResult(Status);
+            }
+
+            public void CancelAlignmentExecution() => Cancelled = true;
+
+            public bool IsVacuumPositionRequested() => VacuumRequested;
+
+            public void Dispose()
+            {
+            }
+        }
+    }
+}
