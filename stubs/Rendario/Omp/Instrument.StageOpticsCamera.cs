@@ -11,6 +11,10 @@ namespace Rendario.Applications.Common.Omp.Interface
         public Instrument()
         {
             Camera = new Camera("DemoCamera") { StagePosition = () => Stage.Position };
+            foreach (var preset in new[] { "Atlas", "Data Acquisition", "Orig", "Relax" })
+            {
+                Presets[preset] = new MicroscopeSettings();
+            }
         }
 
         public InstrumentStage Stage { get; } = new InstrumentStage();
@@ -19,7 +23,7 @@ namespace Rendario.Applications.Common.Omp.Interface
 
         public Camera Camera { get; }
 
-        /// <summary>The presets (named optics and acquisition settings); set up by whoever sets up the demo microscope.</summary>
+        /// <summary>The presets (named optics and acquisition settings): the demo microscope comes with plain ones.</summary>
         public IDictionary<string, MicroscopeSettings> Presets { get; } = new Dictionary<string, MicroscopeSettings>();
     }
 }
