@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using Applications.Epu.AutoFunctions.UserInterfaceWpf.ViewModels;
-using Applications.SciencesAppsShared.AutoFunctions.UserInterfaceWpf.Views;
 using Applications.SciencesAppsShared.InfrastructureWpf.Controls;
 using Applications.SciencesAppsShared.InfrastructureWpf.Controls.ImageDisplayControls;
 using System.Windows;
