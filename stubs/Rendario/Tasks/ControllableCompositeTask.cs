@@ -59,7 +59,11 @@ namespace Rendario.Applications.Common.Tasks
         {
             _resumed.Reset();
             ExecutionStatus = TaskExecutionStatus.Paused;
-            _resumed.Wait();
+            if (!_stopRequested)
+            {
+                _resumed.Wait();
+            }
+
             if (!_stopRequested)
             {
                 ExecutionStatus = TaskExecutionStatus.Running;
