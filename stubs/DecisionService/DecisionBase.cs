@@ -1,5 +1,5 @@
 // Stand-in for the Decision Service client library (Applications.SciencesAppsShared.DecisionService): base of a decision,
-// holding the validator that checks it.
+// made with the validator that checks it.
 using Applications.SciencesAppsShared.DecisionService.Validation;
 
 namespace Applications.SciencesAppsShared.DecisionService.Decisions
@@ -8,9 +8,6 @@ namespace Applications.SciencesAppsShared.DecisionService.Decisions
     {
         protected DecisionBase(IValidator validator)
         {
-            Validator = validator;
         }
-
-        protected IValidator Validator { get; }
     }
 }

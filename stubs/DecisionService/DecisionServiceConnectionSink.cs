@@ -14,7 +14,7 @@ namespace Applications.SciencesAppsShared.DecisionService.Connection
         public ConcurrentDictionary<(int SessionId, int AreaId, DecisionType Type), AreaDecision> Decisions { get; } = new ConcurrentDictionary<(int, int, DecisionType), AreaDecision>();
 
         public void PublishDecision(int sessionId, int areaId, DecisionType decisionType, string value, string decidedBy) =>
-            Decisions[(sessionId, areaId, decisionType)] = new AreaDecision { AreaId = areaId, DecisionType = decisionType, Value = value, DecidedBy = decidedBy };
+            Decisions[(sessionId, areaId, decisionType)] = new AreaDecision { Value = value, DecidedBy = decidedBy };
 
         public Task NotifySessionCreatedAsync(int sessionId, string sessionName, GridType gridType)
         {

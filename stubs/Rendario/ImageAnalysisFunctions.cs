@@ -9,7 +9,7 @@ namespace Rendario.Applications.Common.Algorithms
 {
     public static class ImageAnalysisFunctions
     {
-        public static string SaveImageForDebugging(RawImage image, Exception exception, string source, string details)
+        public static void SaveImageForDebugging(RawImage image, Exception exception, string source, string details)
         {
             var settings = new DiagnosticDataSettings();
             settings.ReadDiagnosticDataSettingsFromConfigfile();
@@ -17,7 +17,6 @@ namespace Rendario.Applications.Common.Algorithms
             var path = Path.Combine(settings.DiagnosticDataDirectory, $"Debug_{DateTime.Now:yyyyMMdd_HHmmss_fffffff}");
             DiagnosticDataSaver.WriteImage(image, path);
             File.WriteAllText(path + ".txt", $"{source}{details}{Environment.NewLine}{exception}");
-            return path;
         }
     }
 }

@@ -5,12 +5,5 @@ namespace Applications.Epu.Tasks.Interfaces
     /// </summary>
     public interface IMonochromatorSettings
     {
-        bool IsBeamCenteringEnabled { get; }
-        bool BeamCenteringOnFocusArea { get; }
-        double DoseThresholdInElectronsPerSquareAngstrom { get; }
-        bool IsC3ApertureHandlingEnabled { get; }
-        double? FoilHolePresetC3ApertureDiameter { get; }
-        double? DataPresetC3ApertureDiameter { get; }
-        double BeamDiameter { get; }
     }
 }

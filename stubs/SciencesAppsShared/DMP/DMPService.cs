@@ -25,8 +25,7 @@ namespace Applications.SciencesAppsShared.DMP.BusinessLogic.Interfaces
                 DataSetId = NewId("dataset"),
                 Application = application,
                 SessionId = sessionId,
-                AllowedStepTypeNames = allowedStepTypeNames.ToList(),
-                ScreeningType = screeningType
+                AllowedStepTypeNames = allowedStepTypeNames.ToList()
             };
             Runs[run.Id] = run;
             return Task.FromResult((run.Id, run.DataSetId));

@@ -10,7 +10,6 @@ namespace Applications.SciencesAppsShared.DMP.BusinessLogic.Interfaces
         public string Application { get; set; }
         public string SessionId { get; set; }
         public List<string> AllowedStepTypeNames { get; set; }
-        public string ScreeningType { get; set; }
         public int StopCount { get; set; }
         public List<DMPImageRecord> AtlasImages { get; } = new List<DMPImageRecord>();
         public List<DMPImageRecord> GridSquareImages { get; } = new List<DMPImageRecord>();
