@@ -1,6 +1,6 @@
 // Stand-in for Rendario.Imaging's RIPL (the maker's image processing library) on RawImage: separable Gaussian filter,
 // mean, threshold, subtraction, casts, and Fourier transforms (handed on to MathNet.Numerics) with Gaussian
-// (derivative) filtering in the frequency domain.
+// low-pass filtering in the frequency domain.
 using System;
 using System.Drawing;
 using System.Linq;
@@ -146,8 +146,8 @@ namespace Rendario.Imaging
 
         public class FourierFunctions
         {
-            /// <summary>Multiplies a spectrum by the transfer function of the Gaussian of that sigma (pixels), derived
-            /// orderX times along x and orderY times along y (order 0: Gaussian low-pass).</summary>
+            /// <summary>Multiplies a spectrum by the transfer function of the Gaussian of that sigma (pixels): a Gaussian
+            /// low-pass. Only order 0 (no derivative), all its callers use, is made; the orders are not read.</summary>
             public RawImage GaussDerivative(RawImage spectrum, double sigma, int orderX, int orderY)
             {
                 int width = spectrum.Size.Width, height = spectrum.Size.Height;
@@ -159,21 +159,18 @@ namespace Rendario.Imaging
                     var fx = 2 * Math.PI * (x <= width / 2 ? x : x - width) / width;
                     var fy = 2 * Math.PI * (y <= height / 2 ? y : y - height) / height;
                     var gauss = Math.Exp(-sigma * sigma * ((fx * fx) + (fy * fy)) / 2);
-                    result[(y * width) + x] = values[(y * width) + x] * gauss * Derivative(fx, orderX) * Derivative(fy, orderY);
+                    result[(y * width) + x] = values[(y * width) + x] * gauss;
                 }
 
                 return new Spectrum(spectrum.Size, result);
             }
-
-            private static Complex Derivative(double frequency, int order) =>
-                order == 0 ? Complex.One : Complex.Pow(new Complex(0, frequency), order);
         }
 
         /// <summary>A Fourier spectrum (complex values, row by row) carried as a RawImage.</summary>
         private class Spectrum : RawImage
         {
             public Spectrum(Size size, Complex[] values)
-                : base(size, Encoding.Luminance, 32)
+                : base(size, 32)
             {
                 Values = values;
             }

@@ -80,5 +80,13 @@ namespace Rendario.Imaging
             {
             }
         }
+
+        /// <summary>An image whose subclass keeps its values itself (no pixel buffer).</summary>
+        protected RawImage(Size size, int bits)
+        {
+            Size = size;
+            Bits = bits;
+            Descriptor = new ImageDescriptor(size);
+        }
     }
 }
