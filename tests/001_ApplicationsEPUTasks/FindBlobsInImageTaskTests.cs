@@ -39,14 +39,21 @@ namespace Tests.ApplicationsEPUTasks
                 DiagnosticDataSettings = new DiagnosticDataSettings { DiagnosticSaveStrategy = DiagnosticSaveStrategy.Always, DiagnosticDataDirectory = folder }
             };
 
-            task.Execute();
+            try
+            {
+                task.Execute();
 
-            Assert.Equal(new[] { new PointF(20, 20), new PointF(69, 20), new PointF(20, 71) }, task.BlobList);
-            // Spacing 48 > 2.75 x 16: positions must be 48 cos 30 + 8 = 49.6 px apart, so the hole 49 px away goes, 51 px stays.
-            Assert.Equal(new[] { new PointF(20, 20), new PointF(20, 71) }, task.Positions);
-            var run = Directory.GetDirectories(folder).Single();
-            Assert.Equal(3, Directory.GetFiles(run, "*.raw").Length);
-            Assert.Equal(new[] { "20 ; 20", "20 ; 71" }, File.ReadAllLines(run + "\\HolePositions.txt"));
+                Assert.Equal(new[] { new PointF(20, 20), new PointF(69, 20), new PointF(20, 71) }, task.BlobList);
+                // Spacing 48 > 2.75 x 16: positions must be 48 cos 30 + 8 = 49.6 px apart, so the hole 49 px away goes, 51 px stays.
+                Assert.Equal(new[] { new PointF(20, 20), new PointF(20, 71) }, task.Positions);
+                var run = Directory.GetDirectories(folder).Single();
+                Assert.Equal(3, Directory.GetFiles(run, "*.raw").Length);
+                Assert.Equal(new[] { "20 ; 20", "20 ; 71" }, File.ReadAllLines(run + "\\HolePositions.txt"));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
 
         [Fact]

@@ -54,13 +54,21 @@ namespace Tests.ApplicationsEPUTasks
         public void Execute_SavesTheImageForDebuggingAndRethrowsAFailure()
         {
             var start = DateTime.Now.AddSeconds(-1);
+            // 8 bits fail: the 16-bit read access of the (8-bit) mask throws.
             var eightBit = new RawImage(new Size(64, 64), RawImage.Encoding.Luminance, 8);
 
             Assert.Throws<InvalidCastException>(() => Run(eightBit, 16, 0));
 
-            var saved = Directory.GetFiles(new DiagnosticDataSettings().DiagnosticDataDirectory, "Debug_*.txt")
-                .Where(f => File.GetLastWriteTime(f) >= start).Select(File.ReadAllText);
-            Assert.Contains(saved, text => text.Contains(" HoleSize : 16 ") && text.Contains(nameof(InvalidCastException)));
+            var found = Directory.GetFiles(new DiagnosticDataSettings().DiagnosticDataDirectory, "Debug_*")
+                .Where(f => File.GetLastWriteTime(f) >= start).ToArray();
+            try
+            {
+                Assert.Contains(found.Where(f => f.EndsWith(".txt")).Select(File.ReadAllText), text => text.Contains(" HoleSize : 16 ") && text.Contains(nameof(InvalidCastException)));
+            }
+            finally
+            {
+                Array.ForEach(found, File.Delete);
+            }
         }
     }
 }

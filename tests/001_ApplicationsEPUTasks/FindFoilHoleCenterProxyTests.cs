@@ -46,6 +46,8 @@ namespace Tests.ApplicationsEPUTasks
             Assert.Equal(20, proxy.FoilHole.Size.Width, 1.0);
             Assert.Equal(10, proxy.FoilHole.Size.Height, 1.0);
             Assert.Same(proxy.FoilHole, image.CustomData[Key]);
+            proxy.Execute(Image(20, 1, 0, (64, 64, 3000)));
+            Assert.Equal(0, proxy.FoilHole.Rotation); // untilted: the tilt axis is not used
         }
 
         [Fact]
