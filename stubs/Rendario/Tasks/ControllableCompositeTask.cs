@@ -26,7 +26,6 @@ namespace Rendario.Applications.Common.Tasks
         /// <summary>Runs the task; ends Completed, or Stopped/Failed with the exception passed on.</summary>
         public void Execute()
         {
-            _stopRequested = false;
             ExecutionStatus = TaskExecutionStatus.Running;
             try
             {
@@ -46,6 +45,9 @@ namespace Rendario.Applications.Common.Tasks
         }
 
         public void Resume() => _resumed.Set();
+
+        /// <summary>Clears an earlier stop; called before the task's thread starts, so a stop right after the start holds.</summary>
+        internal void ResetStop() => _stopRequested = false;
 
         public virtual void Stop()
         {

@@ -38,6 +38,7 @@ namespace Applications.SciencesAppsShared.AutoFunctions.BusinessLogic.AutoFuncti
             Prepare();
             var task = Task;
             Error = null;
+            task.ResetStop();
             _lockToken = InstrumentLockService.Lock(Name);
             task.ExecutionStatusChanged += OnTaskStatusChanged;
             new Thread(() => Run(task)) { IsBackground = true, Name = Name }.Start();
