@@ -1,6 +1,7 @@
 // Stand-in for Rendario.Applications.Common.Tasks (the maker's task framework): AutoEucentric by beam tilt on the demo
 // stage: each iteration measures the defocus (the stage Z above eucentric height) and moves Z towards the desired
-// defocus by at most MaximumFocusChange; fails when MaxIterations do not bring it within IterateToDefocus; Stop() ends it.
+// defocus by at most MaximumFocusChange; fails when MaxIterations do not bring it within IterateToDefocus; Stop() ends it
+// with a TaskStoppedException.
 using System;
 using Rendario.Applications.Common.Omp.Interface;
 
@@ -21,8 +22,13 @@ namespace Rendario.Applications.Common.Tasks
         public void Execute()
         {
             var settings = AutoEucentricHeightBeamTiltSettings;
-            for (var iteration = 0; iteration <= settings.MaxIterations && !stopped; iteration++)
+            for (var iteration = 0; iteration <= settings.MaxIterations; iteration++)
             {
+                if (stopped)
+                {
+                    throw new TaskStoppedException();
+                }
+
                 var correction = settings.DesiredDefocus - (stage.Position.Z - stage.EucentricHeight);
                 if (Math.Abs(correction) <= settings.IterateToDefocus)
                 {
