@@ -37,6 +37,7 @@ namespace Tests.AutoFunctions
         private readonly ObjectiveApertureSelection selection = new ObjectiveApertureSelection { UserSelectedObjectiveAperture = "70" };
         private readonly BlockingCollection<TaskExecutionStatus> states = new BlockingCollection<TaskExecutionStatus>();
         private readonly OptimizeBeamAutoFunction autoFunction;
+        private int pauses;
 
         public OptimizeBeamAutoFunctionTests()
         {
@@ -74,6 +75,7 @@ namespace Tests.AutoFunctions
             };
 
             Assert.Equal(Completed, Run(() => autoFunction.SetVacuumPixelPosition(new Point(42, 32))));
+            Assert.Equal(2, pauses);
 
             Assert.Equal(new[] { "Atlas image for Optimize beam", "Hole image for Optimize beam" }, images);
             Assert.Equal(1e-4 + 10e-9 + 5e-6, executor.Vacuum.Value.X, 12);
@@ -95,6 +97,24 @@ namespace Tests.AutoFunctions
             Assert.Contains("Please acquire an Atlas before starting Optimize Beam", reports);
             Assert.True(executor.Cancelled);
             Assert.False(executor.Executed);
+        }
+
+        [Fact]
+        public void StopAskedWhenTheVacuumPositionIsRequestedEndsOptimizeBeamWithoutResume()
+        {
+            executor.VacuumRequested = true;
+            atlases.AcquireAtlas(1, "atlas", new Atlas(new IAtlasNode[0], new int[0], Scope.Camera.Acquire(new Acquisition())));
+            autoFunction.StartRequestingVacuumPosition += (_, _) => autoFunction.CancelOptimizeBeam();
+
+            autoFunction.Start();
+            TaskExecutionStatus state;
+            do
+            {
+                Assert.True(states.TryTake(out state, TimeSpan.FromSeconds(10)));
+            }
+            while (state == Running || state == Paused);
+
+            Assert.Equal(Stopped, state);
         }
 
         [Theory]
@@ -143,6 +163,7 @@ namespace Tests.AutoFunctions
             }
 
             Assert.Equal(70e-6, Scope.Stage.Position.Z, 12);
+            Assert.DoesNotContain("Adjusting AutoEucentric Height by BeamTilt finished successful.", reports);
             Assert.True(executor.Cancelled);
             Assert.False(executor.Executed);
         }
@@ -162,16 +183,17 @@ namespace Tests.AutoFunctions
         private static MicroscopeSettings Preset(int spotIndex, double intensity) =>
             new MicroscopeSettings { Optics = new Optics { SpotIndex = spotIndex, Intensity = intensity } };
 
-        /// <summary>Starts Optimize Beam and resumes it at each pause (after the given action for that pause) until it ends.</summary>
+        /// <summary>Starts Optimize Beam and resumes it at each pause (after the given action for that pause, counted in pauses) until it ends.</summary>
         private TaskExecutionStatus Run(params Action[] atPauses)
         {
             autoFunction.Start();
-            for (var pauses = 0; ; )
+            while (true)
             {
                 Assert.True(states.TryTake(out var state, TimeSpan.FromSeconds(10)));
                 if (state == Paused)
                 {
-                    (pauses < atPauses.Length ? atPauses[pauses++] : () => { })();
+                    (pauses < atPauses.Length ? atPauses[pauses] : () => { })();
+                    pauses++;
                     autoFunction.ResumeOptimizeBeam();
                 }
                 else if (state != Running)
