@@ -143,8 +143,7 @@ namespace Tests.AutoFunctions
             Scope.Stage.MoveTo(new StagePosition { Z = 1e-3 });
 
             Assert.Equal(Failed, Run());
-            Assert.IsType<TaskFailedException>(autoFunction.Error);
-            Assert.Contains("AutoEucentric", autoFunction.Error.Message);
+            Assert.Contains("Optimize Beam: Adjusting AutoEucentric Height by BeamTilt execution: Eucentric height not reached in 5 iterations.", reports);
         }
 
         [Fact]
@@ -176,8 +175,7 @@ namespace Tests.AutoFunctions
             executor.Status = status;
 
             Assert.Equal(Failed, Run());
-            Assert.IsType<TaskFailedException>(autoFunction.Error);
-            Assert.Equal($"Alignments' completion status is {status}.", autoFunction.Error.Message);
+            Assert.Contains($"Optimize Beam: Alignments' completion status is {status}.", reports);
         }
 
         private static MicroscopeSettings Preset(int spotIndex, double intensity) =>

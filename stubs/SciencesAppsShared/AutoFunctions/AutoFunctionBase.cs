@@ -25,7 +25,6 @@ namespace Applications.SciencesAppsShared.AutoFunctions.BusinessLogic.AutoFuncti
 
         public string Name { get; protected set; }
         public bool IsPausable { get; protected set; }
-        public Exception Error { get; private set; }
         public TTask Task { get; protected set; }
 
         private IInstrumentLockService InstrumentLockService { get; }
@@ -37,7 +36,6 @@ namespace Applications.SciencesAppsShared.AutoFunctions.BusinessLogic.AutoFuncti
         {
             Prepare();
             var task = Task;
-            Error = null;
             task.ResetStop();
             _lockToken = InstrumentLockService.Lock(Name);
             task.ExecutionStatusChanged += OnTaskStatusChanged;
@@ -56,13 +54,11 @@ namespace Applications.SciencesAppsShared.AutoFunctions.BusinessLogic.AutoFuncti
             {
                 task.Execute();
             }
-            catch (TaskStoppedException ex)
+            catch (TaskStoppedException)
             {
-                Error = ex;
             }
             catch (Exception ex)
             {
-                Error = ex;
                 StatusUpdateService.ReportError($"{Name}: {ex.Message}");
             }
             finally

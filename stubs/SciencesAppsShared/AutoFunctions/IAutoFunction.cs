@@ -1,5 +1,5 @@
-// Stand-in for the SciencesAppsShared auto-function framework: an auto function that is prepared, started on a
-// worker thread, paused/resumed and stopped, publishing its state and images.
+// Stand-in for the SciencesAppsShared auto-function framework: an auto function that is started on a
+// worker thread, resumed and stopped, publishing its state and images.
 using System;
 using Rendario.Applications.Common.Tasks;
 
@@ -10,11 +10,6 @@ namespace Applications.SciencesAppsShared.AutoFunctions.BusinessLogic.AutoFuncti
         event EventHandler<TaskExecutionStatus> StateChanged;
         event EventHandler<CommunicateImageEventArgs> ImageAvailable;
 
-        string Name { get; }
-        bool IsPausable { get; }
-        Exception Error { get; }
-
-        void Prepare();
         void Start();
         void Resume();
         void Stop();
