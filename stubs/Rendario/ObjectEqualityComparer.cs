@@ -10,10 +10,7 @@ namespace Rendario
 
         public ObjectEqualityComparer(string name)
         {
-            Name = name;
         }
-
-        public string Name { get; }
 
         public void AddValueComparison<TValue>(Func<T, TValue> value, string valueName)
         {

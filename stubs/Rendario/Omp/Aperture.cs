@@ -3,15 +3,11 @@ namespace Rendario.Applications.Common.Omp.Interface
 {
     public class Aperture
     {
-        public Aperture(string name, double diameter)
+        public Aperture(string name)
         {
             Name = name;
-            Diameter = diameter;
         }
 
         public string Name { get; }
-
-        /// <summary>Diameter in metres.</summary>
-        public double Diameter { get; }
     }
 }

@@ -16,7 +16,7 @@ namespace Rendario.Applications.Common.Omp.Interface
         {
             this.column = column;
             Id = id;
-            Apertures = diametersInMicrometres.Select(d => new Aperture(d.ToString(CultureInfo.InvariantCulture), d * 1e-6)).ToArray();
+            Apertures = diametersInMicrometres.Select(d => new Aperture(d.ToString(CultureInfo.InvariantCulture))).ToArray();
         }
 
         public event EventHandler SelectedApertureChanged;

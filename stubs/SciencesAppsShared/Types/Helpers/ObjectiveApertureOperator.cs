@@ -1,6 +1,5 @@
-// Stand-in for the SciencesAppsShared type helpers: inserts or retracts the demo microscope's objective aperture;
-// refuses while the mechanism is not usable (state Unknown) unless told to ignore that.
-using System;
+// Stand-in for the SciencesAppsShared type helpers: inserts or retracts the demo microscope's objective aperture
+// (its callers always ignore the mechanism's disabled check, so there is none).
 using System.Linq;
 using Rendario.Applications.Common.Omp.Interface;
 
@@ -11,28 +10,12 @@ namespace Applications.SciencesAppsShared.Types.Helpers
         private readonly ApertureMechanism mechanism =
             OmpFactory.Instrument.Column.ApertureMechanisms.First(m => m.Id == ApertureMechanismId.ObjectiveAperture);
 
-        private bool ignoreDisabledCheck;
-
-        public void IgnoreDisabledCheck() => ignoreDisabledCheck = true;
-
-        public void RetractObjectiveAperture()
+        public void IgnoreDisabledCheck()
         {
-            CheckEnabled();
-            mechanism.Retract();
         }
 
-        public void InsertObjectiveAperture(string apertureName)
-        {
-            CheckEnabled();
-            mechanism.Insert(apertureName);
-        }
+        public void RetractObjectiveAperture() => mechanism.Retract();
 
-        private void CheckEnabled()
-        {
-            if (!ignoreDisabledCheck && mechanism.State == ApertureMechanismState.Unknown)
-            {
-                throw new InvalidOperationException("The objective aperture mechanism is not usable.");
-            }
-        }
+        public void InsertObjectiveAperture(string apertureName) => mechanism.Insert(apertureName);
     }
 }
