@@ -38,6 +38,7 @@ namespace Tests.InfrastructureWpf
 
             module.Dispose();
             Assert.Throws<ObjectDisposedException>(() => container.Resolve<IToolReadinessAvailabilityService>().IsAvailable);
+            Assert.Equal(AlignmentExecutionStatus.Error, await executor.ExecuteDatasetAlignmentsAsync(null, null));
         }
 
         [Fact]
@@ -110,7 +111,10 @@ namespace Tests.InfrastructureWpf
                 Assert.Equal(!defaultRequested, executor.IsVacuumPositionRequested());
                 client.Dispose();
                 Assert.Equal(defaultRequested, executor.IsVacuumPositionRequested());
-                Assert.Equal(AlignmentExecutionStatus.Error, await executor.ExecuteDatasetAlignmentsAsync(null, null));
+                if (defaultRequested)
+                {
+                    Assert.Equal(AlignmentExecutionStatus.Error, await executor.ExecuteDatasetAlignmentsAsync(null, null));
+                }
             }
             finally
             {
