@@ -30,7 +30,7 @@ namespace Rendario.Applications.Common.Omp.Interface
         /// <summary>Where the images are taken; the microscope's stage hands its position in here.</summary>
         public Func<StagePosition> StagePosition { get; set; } = () => default(StagePosition);
 
-        /// <summary>The gain reference file, created in a temporary folder on first use.</summary>
+        /// <summary>The gain reference file in the temporary folder's DemoCamera folder, written on first use unless it is there already.</summary>
         public string GainReferenceFilePath
         {
             get
@@ -39,7 +39,7 @@ namespace Rendario.Applications.Common.Omp.Interface
                 {
                     if (gainReferenceFilePath == null)
                     {
-                        var folder = Path.Combine(Path.GetTempPath(), "DemoCamera-" + Guid.NewGuid().ToString("N"));
+                        var folder = Path.Combine(Path.GetTempPath(), "DemoCamera");
                         Directory.CreateDirectory(folder);
                         var path = Path.Combine(folder, Name + "-GainReference.raw");
                         var gains = new byte[ImageSize.Width * ImageSize.Height * sizeof(float)];
@@ -48,7 +48,11 @@ namespace Rendario.Applications.Common.Omp.Interface
                             BitConverter.GetBytes(1f).CopyTo(gains, i);
                         }
 
-                        File.WriteAllBytes(path, gains);
+                        if (!File.Exists(path) || new FileInfo(path).Length != gains.Length)
+                        {
+                            File.WriteAllBytes(path, gains);
+                        }
+
                         gainReferenceFilePath = path;
                     }
 
