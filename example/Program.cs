@@ -189,13 +189,5 @@ namespace Example
                 }
             }
         }
-
-        private class HealthMonitorPreparationEvents : IHealthMonitorPreparationEvents
-        {
-        }
-
-        private class AutomateColumnValvesService : IAutomateColumnValvesService
-        {
-        }
     }
 }

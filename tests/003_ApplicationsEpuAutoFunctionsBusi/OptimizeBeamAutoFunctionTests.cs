@@ -53,7 +53,7 @@ namespace Tests.AutoFunctions
             status.Reported += (_, message) => reports.Add(message);
             autoFunction = new OptimizeBeamAutoFunction(new InstrumentLockService(), status, null, executor, new OpticsSettingsService(), selection,
                 new ObjectiveApertureAccessor(), new ObjectiveApertureOperatorFactory(), new MicroscopeConfigRepository(), new TaskExecutionService(),
-                new Valves(), new TacAfTaskFactory(), new AcquireImageTaskFactory(Scope.Camera), atlases, new CalibrationService(),
+                new AutomateColumnValvesService(), new TacAfTaskFactory(), new AcquireImageTaskFactory(Scope.Camera), atlases, new CalibrationService(),
                 new AlignmentTransformationApplier(), new StagePositionTracker(), runtimeChecks, new ConfigHelper());
             autoFunction.StateChanged += (_, state) => states.Add(state);
         }
@@ -199,10 +199,6 @@ namespace Tests.AutoFunctions
                     return state;
                 }
             }
-        }
-
-        private class Valves : IAutomateColumnValvesService
-        {
         }
 
         private class Executor : IOptimizeBeamDatasetAlignmentsExecutor

@@ -57,7 +57,7 @@ namespace Tests.AutoFunctionsUserInterface
             status.Reported += (kind, message) => errors.Add(kind == "Error" ? message : null);
             var autoFunction = new OptimizeBeamAutoFunction(instrumentLock, status, null, new OptimizeBeamDatasetAlignmentsExecutor(status, server),
                 new OpticsSettingsService(), selection, new ObjectiveApertureAccessor(), new ObjectiveApertureOperatorFactory(), new MicroscopeConfigRepository(),
-                new TaskExecutionService(), new Valves(), new TacAfTaskFactory(), new AcquireImageTaskFactory(Scope.Camera), atlases, new CalibrationService(),
+                new TaskExecutionService(), new AutomateColumnValvesService(), new TacAfTaskFactory(), new AcquireImageTaskFactory(Scope.Camera), atlases, new CalibrationService(),
                 new AlignmentTransformationApplier(), new StagePositionTracker(), new RuntimeChecksManager(), new ConfigHelper());
             task = new OptimizeBeamAutoFunctionTask(autoFunction, null, null, null, null, new ImageDataModelFactory(), new StagePositionDataModelFactory(),
                 new MoveStageOperations(new CalibrationService()));
@@ -174,10 +174,6 @@ namespace Tests.AutoFunctionsUserInterface
             }
             while (state == Running || state == Stopping);
             return state;
-        }
-
-        private class Valves : IAutomateColumnValvesService
-        {
         }
     }
 }
