@@ -7,7 +7,7 @@ using System.Windows.Input;
 
 namespace Prism.Commands
 {
-    public class DelegateCommand : ICommand
+    public class DelegateCommand : DelegateCommandBase, ICommand
     {
         private readonly Action execute;
         private readonly Func<bool> canExecute;
@@ -22,8 +22,6 @@ namespace Prism.Commands
             this.canExecute = canExecute ?? throw new ArgumentNullException(nameof(canExecute));
         }
 
-        public event EventHandler CanExecuteChanged;
-
         public bool CanExecute() => canExecute();
 
         public void Execute() => execute();
@@ -31,8 +29,6 @@ namespace Prism.Commands
         bool ICommand.CanExecute(object parameter) => CanExecute();
 
         void ICommand.Execute(object parameter) => Execute();
-
-        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
 
         /// <summary>Re-asks CanExecute whenever the property in <paramref name="propertyExpression"/> changes on its owner.</summary>
         public DelegateCommand ObservesProperty<T>(Expression<Func<T>> propertyExpression)

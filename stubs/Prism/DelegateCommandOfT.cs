@@ -4,7 +4,7 @@ using System.Windows.Input;
 
 namespace Prism.Commands
 {
-    public class DelegateCommand<T> : ICommand
+    public class DelegateCommand<T> : DelegateCommandBase, ICommand
     {
         private readonly Action<T> execute;
         private readonly Func<T, bool> canExecute;
@@ -19,8 +19,6 @@ namespace Prism.Commands
             this.canExecute = canExecute ?? throw new ArgumentNullException(nameof(canExecute));
         }
 
-        public event EventHandler CanExecuteChanged;
-
         public bool CanExecute(T parameter) => canExecute(parameter);
 
         public void Execute(T parameter) => execute(parameter);
@@ -28,7 +26,5 @@ namespace Prism.Commands
         bool ICommand.CanExecute(object parameter) => CanExecute((T)parameter);
 
         void ICommand.Execute(object parameter) => Execute((T)parameter);
-
-        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
     }
 }
