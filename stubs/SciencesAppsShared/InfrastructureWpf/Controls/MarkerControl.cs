@@ -1,4 +1,4 @@
-// Stand-in for Applications.SciencesAppsShared.InfrastructureWpf's MarkerControl: a marker at a point of the shown
+// Stand-in for Applications.SciencesAppsShared.InfrastructureWpf's MarkerControl: a blue marker at a point of the shown
 // image (image pixels) that the operator drags with the mouse to another point.
 using System;
 using System.Windows;
@@ -16,7 +16,7 @@ namespace Applications.SciencesAppsShared.InfrastructureWpf.Controls
         public static readonly DependencyProperty PositionProperty = DependencyProperty.Register(nameof(Position), typeof(Point?),
             typeof(MarkerControl), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault | FrameworkPropertyMetadataOptions.AffectsRender));
 
-        private static readonly Pen Pen = new Pen(Brushes.Red, 2);
+        private static readonly Pen Pen = new Pen(Brushes.Blue, 2);
 
         public PanZoomData PanZoomData
         {
