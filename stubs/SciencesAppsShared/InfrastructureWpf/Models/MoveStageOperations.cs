@@ -1,5 +1,6 @@
 // Stand-in for Applications.SciencesAppsShared.InfrastructureWpf's stage operations: moves the demo microscope's stage
-// (only the axes asked for) to the stage position of a point of an image, through the calibration, then calls back.
+// (only the axes asked for) to the stage position of a point of an image, through the calibration, then calls back
+// (also when the move fails).
 // It does not take the instrument lock (its caller, e.g. a paused auto function, holds it).
 using System;
 using System.Drawing;
@@ -20,21 +21,27 @@ namespace Applications.SciencesAppsShared.InfrastructureWpf.Models
 
         public void MoveStageIgnoringInstrumentLock(MicroscopeImage image, System.Windows.Point pointOnImage, StageAxisMask axes, Action onCompleted)
         {
-            var stage = OmpFactory.Instrument.Stage;
-            var target = calibration.GetStagePosition(image, new PointF((float)pointOnImage.X, (float)pointOnImage.Y));
-            var position = stage.Position;
-            if (axes.HasFlag(StageAxisMask.X))
+            try
             {
-                position.X = target.X;
-            }
+                var stage = OmpFactory.Instrument.Stage;
+                var target = calibration.GetStagePosition(image, new PointF((float)pointOnImage.X, (float)pointOnImage.Y));
+                var position = stage.Position;
+                if (axes.HasFlag(StageAxisMask.X))
+                {
+                    position.X = target.X;
+                }
 
-            if (axes.HasFlag(StageAxisMask.Y))
+                if (axes.HasFlag(StageAxisMask.Y))
+                {
+                    position.Y = target.Y;
+                }
+
+                stage.MoveTo(position);
+            }
+            finally
             {
-                position.Y = target.Y;
+                onCompleted();
             }
-
-            stage.MoveTo(position);
-            onCompleted();
         }
     }
 }
