@@ -3,6 +3,6 @@ namespace Applications.SciencesAppsShared.InfrastructureWpf.Models
 {
     public class StagePositionDataModelFactory : IStagePositionDataModelFactory
     {
-        public IStagePositionDataModel Create(IImageDataModel imageDataModel) => new StagePositionDataModel(imageDataModel);
+        public IStagePositionDataModel Create(IImageDataModel imageDataModel) => new StagePositionDataModel();
     }
 }

@@ -13,7 +13,6 @@ namespace Applications.SciencesAppsShared.InfrastructureWpf.ViewModels
 
         protected ActiveAwareViewModelBaseWithImage(IImageExporter imageExporter)
         {
-            ImageExporter = imageExporter;
         }
 
         public bool IsActive
@@ -27,8 +26,6 @@ namespace Applications.SciencesAppsShared.InfrastructureWpf.ViewModels
             get => isRunning;
             set => SetProperty(ref isRunning, value);
         }
-
-        protected IImageExporter ImageExporter { get; }
 
         /// <summary>Re-asks the commands of this base whether they may run; the base holds none here, derived view models add theirs.</summary>
         public virtual void RaiseCanExecuteChangedForAllBaseCommands()

@@ -8,7 +8,6 @@ namespace Applications.SciencesAppsShared.AutoFunctions.UserInterfaceWpf.Models
     {
         event Action<AutoFunctionTaskState, AutoFunctionTaskState> StateChanged;
 
-        AutoFunctionTaskState State { get; }
         bool CanStart { get; }
         bool CanResume { get; }
         bool CanStop { get; }
