@@ -68,16 +68,21 @@ namespace Tests.UseCases
         }
 
         [Theory]
-        [InlineData(null, false, null, "No Atlas is available")]
-        [InlineData(-1, true, null, "'Single Atlas' slot can not be used")]
-        [InlineData(3, false, "Gone", "appears to be deleted")]
-        public void GetUpdatedAtlasForEpu_Failures_ReportErrorAndGiveNull(int? slot, bool queued, string epuAtlasId, string expected)
+        [InlineData(null, false, false, "No Atlas is available")]
+        [InlineData(-1, true, false, "'Single Atlas' slot can not be used")]
+        [InlineData(3, false, true, "appears to be deleted")]
+        public void GetUpdatedAtlasForEpu_Failures_ReportErrorAndGiveNull(int? slot, bool queued, bool deleted, string expected)
         {
             inQueue = queued;
-            sample.AtlasId = epuAtlasId;
             if (slot.HasValue)
             {
                 atlasApp.AcquireAtlas(slot.Value, "A1", MakeAtlas(1));
+            }
+
+            if (deleted)
+            {
+                manager.AssignAtlasToCurrentEpuSession(slot.Value);
+                atlasApp.DeleteAtlas(slot.Value);
             }
 
             Assert.Null(Update());
