@@ -6,6 +6,7 @@ using Applications.SciencesAppsShared.InfrastructureWpf.Annotations;
 using Applications.SciencesAppsShared.InfrastructureWpf.Behaviors;
 using Applications.SciencesAppsShared.InfrastructureWpf.Utils;
 using Applications.SciencesAppsShared.InfrastructureWpf.ViewModels;
+using Applications.SciencesAppsShared.Types;
 using Rendario.Applications.Common.Types;
 
 namespace Applications.Epu.UserInterfaceWpf.ViewModels
