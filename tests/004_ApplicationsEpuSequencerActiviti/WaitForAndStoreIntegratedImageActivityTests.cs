@@ -13,19 +13,20 @@ using Xunit;
 
 namespace Tests.Sequencer
 {
-    public class WaitForAndStoreIntegratedImageActivityTests : IImageListener
+    [Collection("Demo microscope")]
+    public class WaitForAndStoreIntegratedImageActivityTests : IImageListener, IDisposable
     {
-        private readonly AcquireImageTaskFactory factory = new AcquireImageTaskFactory(new Camera("DemoCamera"));
+        private readonly AcquireImageTaskFactory factory = new AcquireImageTaskFactory(OmpFactory.Instrument.Camera);
         private readonly List<MicroscopeImage> sent = new List<MicroscopeImage>();
-        private readonly List<string> announced = new List<string>();
+        private readonly List<(MicroscopeImage, string)> announced = new List<(MicroscopeImage, string)>();
         private readonly string destination = Path.Combine(Path.GetTempPath(), "S1-" + Guid.NewGuid().ToString("N"));
         private readonly WaitForAndStoreIntegratedImageActivity activity;
 
         public WaitForAndStoreIntegratedImageActivityTests()
         {
             var dataExchange = new RecipeResultsDataExchangeService<MicroscopeImage>();
-            dataExchange.RecipeResultsAvailable += (image, name) => announced.Add(name);
-            activity = new WaitForAndStoreIntegratedImageActivity(null, factory, dataExchange, new CopyGainReferenceTask(new Camera("DemoCamera")))
+            dataExchange.RecipeResultsAvailable += (image, name) => announced.Add((image, name));
+            activity = new WaitForAndStoreIntegratedImageActivity(null, factory, dataExchange, new CopyGainReferenceTask(OmpFactory.Instrument.Camera))
             {
                 AcquisitionSettings = new Acquisition(),
                 ImageListener = this,
@@ -36,6 +37,14 @@ namespace Tests.Sequencer
 
         void IImageListener.SendImage(IServiceProvider serviceProvider, MicroscopeImage image) => sent.Add(image);
 
+        public void Dispose()
+        {
+            if (Directory.Exists(destination))
+            {
+                Directory.Delete(destination, true);
+            }
+        }
+
         private void Execute() => ((IFunctionalActivity)activity).Execute(CancellationToken.None);
 
         [Fact]
@@ -44,7 +53,7 @@ namespace Tests.Sequencer
             Execute();
 
             Assert.Same(activity.Image, Assert.Single(sent));
-            Assert.Equal("Data Acquisition", Assert.Single(announced));
+            Assert.Equal((activity.Image, "Data Acquisition"), Assert.Single(announced));
             var copied = Assert.Single(Directory.GetFiles(destination));
             Assert.False(activity.ShouldCopyGainReferenceFile);
 
