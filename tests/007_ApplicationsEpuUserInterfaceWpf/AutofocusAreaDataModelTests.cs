@@ -19,10 +19,9 @@ namespace Tests.UserInterfaceWpf
             model.FocusWith = "FocusWithZStage";
             model.UseAutoStigmate = true;
 
-            Assert.Equal("AfterDistance", area.Recurrence);
-            Assert.Equal(25.0, area.RecurrenceDistance);
-            Assert.Equal("FocusWithZStage", area.FocusWith);
-            Assert.True(area.UseAutoStigmate);
+            var expected = ("AfterDistance", 25.0, "FocusWithZStage", true);
+            Assert.Equal(expected, (area.Recurrence, area.RecurrenceDistance, area.FocusWith, area.UseAutoStigmate));
+            Assert.Equal(expected, (model.Recurrence, model.RecurrenceDistance, model.FocusWith, model.UseAutoStigmate));
         }
     }
 }
