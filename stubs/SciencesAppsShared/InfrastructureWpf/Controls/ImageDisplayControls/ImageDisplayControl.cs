@@ -1,11 +1,10 @@
 // Stand-in for Applications.SciencesAppsShared.InfrastructureWpf's ImageDisplayControl: shows a microscope image
-// (grey levels stretched from its minimum to its maximum) fitted to the control, zoomed by the mouse wheel around the
-// cursor; remembers the image point where its context menu was opened.
+// (grey levels stretched from its minimum to its maximum) fitted to the control and centred; remembers the image point
+// where its context menu was opened.
 using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Rendario.SharedObjects;
@@ -21,7 +20,6 @@ namespace Applications.SciencesAppsShared.InfrastructureWpf.Controls.ImageDispla
             nameof(ContextMenuPositionOnImage), typeof(Point?), typeof(ImageDisplayControl));
 
         private BitmapSource bitmap;
-        private double zoom = 1;
 
         public MicroscopeImage Image
         {
@@ -40,14 +38,7 @@ namespace Applications.SciencesAppsShared.InfrastructureWpf.Controls.ImageDispla
         protected override void OnRenderSizeChanged(SizeChangedInfo sizeInfo)
         {
             base.OnRenderSizeChanged(sizeInfo);
-            Fit(1, new Point(RenderSize.Width / 2, RenderSize.Height / 2));
-        }
-
-        protected override void OnMouseWheel(MouseWheelEventArgs e)
-        {
-            base.OnMouseWheel(e);
-            var newZoom = zoom * (e.Delta > 0 ? 1.25 : 0.8);
-            Fit(newZoom < 1.01 ? 1 : newZoom, e.GetPosition(this));
+            Fit();
         }
 
         protected override void OnContextMenuOpening(ContextMenuEventArgs e)
@@ -79,11 +70,11 @@ namespace Applications.SciencesAppsShared.InfrastructureWpf.Controls.ImageDispla
                 bitmap = BitmapSource.Create(raw.Size.Width, raw.Size.Height, 96, 96, PixelFormats.Gray8, null, grey, raw.Size.Width);
             }
 
-            Fit(1, new Point(RenderSize.Width / 2, RenderSize.Height / 2));
+            Fit();
         }
 
-        /// <summary>Fits the image to the control at the given zoom, keeping the image point under <paramref name="anchor"/> in place.</summary>
-        private void Fit(double newZoom, Point anchor)
+        /// <summary>Scales the image to fit the control and centres it.</summary>
+        private void Fit()
         {
             var size = bitmap == null ? Size.Empty : new Size(bitmap.PixelWidth, bitmap.PixelHeight);
             if (size.IsEmpty || RenderSize.Width == 0 || RenderSize.Height == 0)
@@ -94,12 +85,9 @@ namespace Applications.SciencesAppsShared.InfrastructureWpf.Controls.ImageDispla
             {
                 var fitScale = Math.Min(RenderSize.Width / size.Width, RenderSize.Height / size.Height);
                 var centred = new Vector((RenderSize.Width - size.Width * fitScale) / 2, (RenderSize.Height - size.Height * fitScale) / 2);
-                var anchorOnImage = newZoom == 1 ? new Point() : PanZoomData.ToImage(anchor);
-                var offset = newZoom == 1 ? centred : anchor - new Point(anchorOnImage.X * fitScale * newZoom, anchorOnImage.Y * fitScale * newZoom);
-                PanZoomData.Set(size, fitScale * newZoom, offset);
+                PanZoomData.Set(size, fitScale, centred);
             }
 
-            zoom = newZoom;
             InvalidateVisual();
         }
     }
