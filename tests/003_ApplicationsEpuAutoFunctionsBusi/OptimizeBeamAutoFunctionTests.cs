@@ -51,10 +51,7 @@ namespace Tests.AutoFunctions
             objective.Retract();
             var status = new StatusUpdateService();
             status.Reported += (_, message) => reports.Add(message);
-            autoFunction = new OptimizeBeamAutoFunction(new InstrumentLockService(), status, null, executor, new OpticsSettingsService(), selection,
-                new ObjectiveApertureAccessor(), new ObjectiveApertureOperatorFactory(), new MicroscopeConfigRepository(), new TaskExecutionService(),
-                new AutomateColumnValvesService(), new TacAfTaskFactory(), new AcquireImageTaskFactory(Scope.Camera), atlases, new CalibrationService(),
-                new AlignmentTransformationApplier(), new StagePositionTracker(), runtimeChecks, new ConfigHelper());
+            autoFunction = OptimizeBeam(new InstrumentLockService(), status, executor, selection, atlases, runtimeChecks);
             autoFunction.StateChanged += (_, state) => states.Add(state);
         }
 
@@ -177,6 +174,14 @@ namespace Tests.AutoFunctions
             Assert.Equal(Failed, Run());
             Assert.Contains($"Optimize Beam: Alignments' completion status is {status}.", reports);
         }
+
+        /// <summary>Optimize Beam on the demo microscope, with the services that a test varies.</summary>
+        internal static OptimizeBeamAutoFunction OptimizeBeam(IInstrumentLockService instrumentLock, IStatusUpdateService status,
+            IOptimizeBeamDatasetAlignmentsExecutor executor, IObjectiveApertureSelection selection, IAtlasImportService atlases, RuntimeChecksManager runtimeChecks) =>
+            new OptimizeBeamAutoFunction(instrumentLock, status, null, executor, new OpticsSettingsService(), selection,
+                new ObjectiveApertureAccessor(), new ObjectiveApertureOperatorFactory(), new MicroscopeConfigRepository(), new TaskExecutionService(),
+                new AutomateColumnValvesService(), new TacAfTaskFactory(), new AcquireImageTaskFactory(Scope.Camera), atlases, new CalibrationService(),
+                new AlignmentTransformationApplier(), new StagePositionTracker(), runtimeChecks, new ConfigHelper());
 
         private static MicroscopeSettings Preset(int spotIndex, double intensity) =>
             new MicroscopeSettings { Optics = new Optics { SpotIndex = spotIndex, Intensity = intensity } };

@@ -8,20 +8,15 @@ using Applications.Epu.AutoFunctions.BusinessLogic;
 using Applications.Epu.AutoFunctions.UserInterfaceWpf.Models;
 using Applications.Epu.AutoFunctions.UserInterfaceWpf.ViewModels;
 using Applications.Epu.InfrastructureWpf.Helpers;
-using Applications.SciencesAppsShared.AutoFunctions.BusinessLogic.Tasks;
 using Applications.SciencesAppsShared.AutoFunctions.UserInterfaceWpf.Models;
 using Applications.SciencesAppsShared.GridAtlas.BussinessLogic.AtlasImport;
 using Applications.SciencesAppsShared.GridAtlas.Datamodel;
 using Applications.SciencesAppsShared.InfrastructureWpf.Models;
 using Applications.SciencesAppsShared.RuntimeChecks.BusinessLogic;
-using Applications.SciencesAppsShared.Types.AtlasAlignment;
 using Applications.SciencesAppsShared.Types.Helpers;
-using Applications.SciencesAppsShared.Types.MicroscopeConfig;
-using Applications.SciencesAppsShared.Types.Services;
 using Rendario.Applications.Common.CalibrationsAccess;
 using Rendario.Applications.Common.Omp.Interface;
 using Rendario.Applications.Common.Services;
-using Rendario.Applications.Common.Tasks;
 using Rendario.SharedObjects;
 using Tests.AutoFunctions;
 using ToolReadiness.Client;
@@ -55,10 +50,8 @@ namespace Tests.AutoFunctionsUserInterface
             atlases.AcquireAtlas(1, "atlas", new Atlas(new IAtlasNode[0], new int[0], Scope.Camera.Acquire(new Acquisition())));
             var status = new StatusUpdateService();
             status.Reported += (kind, message) => errors.Add(kind == "Error" ? message : null);
-            var autoFunction = new OptimizeBeamAutoFunction(instrumentLock, status, null, new OptimizeBeamDatasetAlignmentsExecutor(status, server),
-                new OpticsSettingsService(), selection, new ObjectiveApertureAccessor(), new ObjectiveApertureOperatorFactory(), new MicroscopeConfigRepository(),
-                new TaskExecutionService(), new AutomateColumnValvesService(), new TacAfTaskFactory(), new AcquireImageTaskFactory(Scope.Camera), atlases, new CalibrationService(),
-                new AlignmentTransformationApplier(), new StagePositionTracker(), new RuntimeChecksManager(), new ConfigHelper());
+            var autoFunction = OptimizeBeamAutoFunctionTests.OptimizeBeam(instrumentLock, status, new OptimizeBeamDatasetAlignmentsExecutor(status, server),
+                selection, atlases, new RuntimeChecksManager());
             task = new OptimizeBeamAutoFunctionTask(autoFunction, null, null, null, null, new ImageDataModelFactory(), new StagePositionDataModelFactory(),
                 new MoveStageOperations(new CalibrationService()));
             apertures = new ObjectiveApertureSelectionViewModel(accessor, selection, new ObjectiveApertureOperatorFactory(), instrumentLock);
