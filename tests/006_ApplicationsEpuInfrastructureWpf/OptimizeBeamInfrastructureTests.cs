@@ -123,7 +123,7 @@ namespace Tests.InfrastructureWpf
         }
 
         [Fact]
-        public void AvailabilityAskedOnceAndL120CUnsupported()
+        public void AvailabilityAskedOnceAndFalseForAnUnavailableServerOrL120C()
         {
             OmpFactory.Instrument.SystemType = "L120C";
             try
@@ -133,6 +133,8 @@ namespace Tests.InfrastructureWpf
                 OmpFactory.Instrument.SystemType = "Demo";
                 Assert.False(service.IsAvailable);
                 Assert.True(new ToolReadinessAvailabilityService(client).IsAvailable);
+                client.ServerAvailable = false;
+                Assert.False(new ToolReadinessAvailabilityService(client).IsAvailable);
             }
             finally
             {

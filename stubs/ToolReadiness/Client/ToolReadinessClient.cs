@@ -25,6 +25,9 @@ namespace ToolReadiness.Client
         /// <summary>The server's answer whether the alignments need a hole position.</summary>
         public bool HolePositionRequired { get; set; }
 
+        /// <summary>The server's answer whether it is available.</summary>
+        public bool ServerAvailable { get; set; } = true;
+
         /// <summary>The requests received, by id.</summary>
         public Dictionary<Guid, InputParameters> Requests { get; } = new Dictionary<Guid, InputParameters>();
 
@@ -78,7 +81,7 @@ namespace ToolReadiness.Client
         public Task<bool> IsServerAvailable()
         {
             ThrowIfDisposed();
-            return Task.FromResult(true);
+            return Task.FromResult(ServerAvailable);
         }
 
         public Task<string> GetSystemType()
