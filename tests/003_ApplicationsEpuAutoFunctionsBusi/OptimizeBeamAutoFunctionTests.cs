@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 using System.Windows;
 using Applications.Epu.AutoFunctions.BusinessLogic;
 using Applications.Epu.InfrastructureWpf.Helpers;
@@ -19,6 +18,7 @@ using Rendario.Applications.Common.Omp.Interface;
 using Rendario.Applications.Common.Services;
 using Rendario.Applications.Common.Tasks;
 using Rendario.SharedObjects;
+using ToolReadiness.Client;
 using ToolReadiness.Shared.Models;
 using Xunit;
 using static Rendario.Applications.Common.Tasks.TaskExecutionStatus;
@@ -31,7 +31,7 @@ namespace Tests.AutoFunctions
         private static readonly Instrument Scope = OmpFactory.Instrument;
         private readonly ApertureMechanism objective = ObjectiveApertureAccessorTests.Mechanism(ApertureMechanismId.ObjectiveAperture);
         private readonly List<string> reports = new List<string>();
-        private readonly Executor executor = new Executor();
+        private readonly ToolReadinessClient server = new ToolReadinessClient();
         private readonly AtlasImportService atlases = new AtlasImportService();
         private readonly RuntimeChecksManager runtimeChecks = new RuntimeChecksManager();
         private readonly ObjectiveApertureSelection selection = new ObjectiveApertureSelection { UserSelectedObjectiveAperture = "70" };
@@ -51,20 +51,21 @@ namespace Tests.AutoFunctions
             objective.Retract();
             var status = new StatusUpdateService();
             status.Reported += (_, message) => reports.Add(message);
-            autoFunction = OptimizeBeam(new InstrumentLockService(), status, executor, selection, atlases, runtimeChecks);
+            autoFunction = OptimizeBeam(new InstrumentLockService(), status, new OptimizeBeamDatasetAlignmentsExecutor(status, server), selection, atlases, runtimeChecks);
             autoFunction.StateChanged += (_, state) => states.Add(state);
         }
 
         [Fact]
         public void OptimizeBeamRunsToCompletionThroughItsTwoPauses()
         {
-            executor.VacuumRequested = true;
+            server.HolePositionRequired = true;
+            server.Modules.Add(new AlignmentModule());
             var transformation = new AtlasAlignmentTransformation { OffsetX = 5e-6, OffsetY = -2e-6 };
             atlases.AcquireAtlas(1, "atlas", new Atlas(new IAtlasNode[0], new int[0], Scope.Camera.Acquire(new Acquisition())) { AtlasAlignmentTransformation = transformation });
             var images = new List<string>();
             autoFunction.ImageAvailable += (_, e) => images.Add(e.Description);
             bool relaxApplied = false, checkSuspended = false;
-            executor.OnExecute = () =>
+            server.OnModuleComplete += (_, _) =>
             {
                 relaxApplied = Scope.CurrentOptics.Intensity == 0.5;
                 checkSuspended = runtimeChecks.IsSuspended(Constants.LensSeriesRuntimeCheckId);
@@ -75,9 +76,10 @@ namespace Tests.AutoFunctions
             Assert.Equal(2, pauses);
 
             Assert.Equal(new[] { "Atlas image for Optimize beam", "Hole image for Optimize beam" }, images);
-            Assert.Equal(1e-4 + 10e-9 + 5e-6, executor.Vacuum.Value.X, 12);
-            Assert.Equal(-2e-6, executor.Vacuum.Value.Y, 12);
-            Assert.Equal(0, executor.Site.Value.Z, 12);
+            var request = server.Requests.Values.Single();
+            Assert.Equal(1e-4 + 10e-9 + 5e-6, request.VacuumPosition.X.Value, 12);
+            Assert.Equal(-2e-6, request.VacuumPosition.Y.Value, 12);
+            Assert.Equal(0, request.SitePosition.Z.Value, 12);
             Assert.Equal("70", objective.SelectedAperture.Name);
             Assert.True(relaxApplied && checkSuspended);
             Assert.False(runtimeChecks.IsSuspended(Constants.LensSeriesRuntimeCheckId));
@@ -88,18 +90,17 @@ namespace Tests.AutoFunctions
         [Fact]
         public void WithoutAnAtlasOptimizeBeamStops()
         {
-            executor.VacuumRequested = true;
+            server.HolePositionRequired = true;
 
             Assert.Equal(Stopped, Run());
             Assert.Contains("Please acquire an Atlas before starting Optimize Beam", reports);
-            Assert.True(executor.Cancelled);
-            Assert.False(executor.Executed);
+            Assert.Empty(server.Requests);
         }
 
         [Fact]
         public void StopAskedWhenTheVacuumPositionIsRequestedEndsOptimizeBeamWithoutResume()
         {
-            executor.VacuumRequested = true;
+            server.HolePositionRequired = true;
             atlases.AcquireAtlas(1, "atlas", new Atlas(new IAtlasNode[0], new int[0], Scope.Camera.Acquire(new Acquisition())));
             autoFunction.StartRequestingVacuumPosition += (_, _) => autoFunction.CancelOptimizeBeam();
 
@@ -144,7 +145,7 @@ namespace Tests.AutoFunctions
         }
 
         [Fact]
-        public void CancelStopsAutoEucentricAndCancelsTheAlignments()
+        public void CancelStopsAutoEucentricBeforeTheAlignments()
         {
             Scope.Stage.MoveTo(new StagePosition { Z = 120e-6 });
             EventHandler cancel = (_, _) => autoFunction.CancelOptimizeBeam();
@@ -160,19 +161,34 @@ namespace Tests.AutoFunctions
 
             Assert.Equal(70e-6, Scope.Stage.Position.Z, 12);
             Assert.DoesNotContain("Adjusting AutoEucentric Height by BeamTilt finished successful.", reports);
-            Assert.True(executor.Cancelled);
-            Assert.False(executor.Executed);
+            Assert.Empty(server.Requests);
         }
 
-        [Theory]
-        [InlineData(AlignmentExecutionStatus.UserCancelled)]
-        [InlineData(AlignmentExecutionStatus.Failed)]
-        public void AlignmentsNotEndedFailOptimizeBeam(AlignmentExecutionStatus status)
+        [Fact]
+        public void CancelDuringTheAlignmentsCancelsThemOnTheServer()
         {
-            executor.Status = status;
+            server.Modules.AddRange(new[] { new AlignmentModule(), new AlignmentModule() });
+            var modules = 0;
+            server.OnModuleComplete += (_, _) =>
+            {
+                if (modules++ == 0)
+                {
+                    autoFunction.CancelOptimizeBeam();
+                }
+            };
+
+            Assert.Equal(Stopped, Run());
+            Assert.Equal(1, modules);
+        }
+
+        [Fact]
+        public void AlignmentsNotEndedFailOptimizeBeam()
+        {
+            server.Modules.Add(new AlignmentModule());
+            server.OnModuleComplete += (_, _) => server.CancelAlignmentAsync();
 
             Assert.Equal(Failed, Run());
-            Assert.Contains($"Optimize Beam: Alignments' completion status is {status}.", reports);
+            Assert.Contains("Optimize Beam: Alignments' completion status is UserCancelled.", reports);
         }
 
         /// <summary>Optimize Beam on the demo microscope, with the services that a test varies.</summary>
@@ -203,29 +219,6 @@ namespace Tests.AutoFunctions
                 {
                     return state;
                 }
-            }
-        }
-
-        private class Executor : IOptimizeBeamDatasetAlignmentsExecutor
-        {
-            public bool VacuumRequested, Executed, Cancelled;
-            public AlignmentExecutionStatus Status = AlignmentExecutionStatus.Ended;
-            public Action OnExecute = () => { };
-            public StagePosition? Vacuum, Site;
-
-            public Task<AlignmentExecutionStatus> ExecuteDatasetAlignmentsAsync(StagePosition? vacuumStagePosition, StagePosition? sacrificialArea)
-            {
-                (Executed, Vacuum, Site) = (true, vacuumStagePosition, sacrificialArea);
-                OnExecute();
-                return Task.FromResult(Status);
-            }
-
-            public void CancelAlignmentExecution() => Cancelled = true;
-
-            public bool IsVacuumPositionRequested() => VacuumRequested;
-
-            public void Dispose()
-            {
             }
         }
     }
