@@ -5,7 +5,7 @@ namespace Rendario
 {
     public static class RangeComparer
     {
-        public const double Tolerance = 1e-9;
+        private const double Tolerance = 1e-9;
 
         public static int Compare(double value, double other) => Math.Abs(value - other) <= Tolerance ? 0 : value.CompareTo(other);
     }

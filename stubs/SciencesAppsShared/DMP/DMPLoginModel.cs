@@ -8,7 +8,5 @@ namespace Applications.SciencesAppsShared.DMP.BusinessLogic.Interfaces
         public string LoggedInForUser { get; private set; }
 
         public void LogIn(string user) => LoggedInForUser = user;
-
-        public void LogOut() => LoggedInForUser = null;
     }
 }
