@@ -1,7 +1,7 @@
-using System;
-
 namespace Applications.Epu.UseCases
 {
+    using System;
+
     /// <summary>Asks the operator to confirm an action.</summary>
     public class ConfirmationEventArgs : EventArgs
     {

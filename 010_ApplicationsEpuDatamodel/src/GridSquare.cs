@@ -7,6 +7,8 @@ namespace Applications.Epu.Datamodel
 {
     public class GridSquare : IGridSquare
     {
+        private readonly object transactionLock = new object();
+
         public int Id { get; set; }
 
         public IEnumerable<ITargetLocation> TargetLocations { get; set; } = new List<ITargetLocation>();
@@ -22,7 +24,6 @@ namespace Applications.Epu.Datamodel
             }
         }
 
-        private readonly object transactionLock = new object();
         public bool HasImage { get; set; }
         public ManagedObjectState State { get; set; }
         public int AtlasNodeId { get; set; }
