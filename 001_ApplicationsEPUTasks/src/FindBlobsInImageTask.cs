@@ -67,7 +67,7 @@ namespace Applications.EPU.Tasks
                 {
                     // Since the spacing is only used as a search range, we simply take a local maximum
                     // of the range on the rounded number.
-                    range = Spacing >= 2 * Diameter ?
+                    range = !Spacing.HasValue || Spacing >= 2 * Diameter ?
                         (int) ((1.25 * Diameter) + 0.5) :
                         (int) ((Spacing / 2) + 0.5);
                 }
@@ -90,6 +90,7 @@ namespace Applications.EPU.Tasks
             finally
             {
                 DiagnosticDataSaver?.Dispose();
+                DiagnosticDataSaver = null;
             }
 
         }
@@ -133,8 +134,8 @@ namespace Applications.EPU.Tasks
             {
                 var imageAsFloat = ripl.Conversions.Cast(image, target_bits: 32, target_encoding: RawImage.Encoding.Luminance);
 
-                RawImage gaussedHoleImageOne = new RawImage(image.Size, RawImage.Encoding.Luminance, 32);
-                RawImage gaussedHoleImageTwo = new RawImage(image.Size, RawImage.Encoding.Luminance, 32);
+                RawImage gaussedHoleImageOne;
+                RawImage gaussedHoleImageTwo;
                 double radius = holeSize * 0.5;
                 double gaussradius = radius / Math.Sqrt(2);
                 double gaussradius2 = (gaussradius) * GaussianKernelScaleFactor;
@@ -155,6 +156,8 @@ namespace Applications.EPU.Tasks
                     gausFFTimageOne.Dispose();
                     gausFFTimageTwo.Dispose();
                 }
+
+                imageAsFloat.Dispose();
 
                 DiagnosticDataSaver.SaveImage(gaussedHoleImageOne, "gussianFilteredImageOne");
                 DiagnosticDataSaver.SaveImage(gaussedHoleImageTwo, "gussianFilteredImageTwo");

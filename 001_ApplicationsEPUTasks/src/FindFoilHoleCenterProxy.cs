@@ -30,6 +30,7 @@ namespace Applications.Epu.Tasks
 
         public void Execute(MicroscopeImage foilHoleImage)
         {
+            FoilHole = null;
             var pixelSize = foilHoleImage.SpatialScale.Value.PixelSize.X;
 
             // Create and execute the task
@@ -77,7 +78,10 @@ namespace Applications.Epu.Tasks
                 try
                 {
                     secondTask.Execute();
-                    FoilHole = secondTask.FoilholeShape;
+                    if (!secondTask.FoilHole.IsEmpty)
+                    {
+                        FoilHole = secondTask.FoilholeShape;
+                    }
                 }
                 catch (Exception err)
                 {

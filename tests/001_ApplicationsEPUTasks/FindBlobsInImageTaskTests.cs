@@ -70,6 +70,7 @@ namespace Tests.ApplicationsEPUTasks
 
             Assert.Equal(2, Run(image, 16, 22).Positions.Count);
             Assert.Equal(new[] { new PointF(60, 38) }, Run(image, 16, 40).Positions);
+            Assert.Equal(new[] { new PointF(60, 38) }, Run(image, 16, null).Positions);
         }
 
         [Fact]

@@ -58,11 +58,17 @@ namespace Tests.ApplicationsEPUTasks
             var square = Proxy(GridType.SquareGrid);
 
             hexagonal.Execute(Image(30, 1, 0, (64, 64, 3000)));
-            square.Execute(Image(30, 1, 0, (64, 64, 3000)));
+            square.Execute(Image(20, 1, 0, (64, 64, 3000)));
+            var nothingFound = Image(30, 1, 0, (64, 64, 3000));
+            square.Execute(nothingFound);
 
             Assert.Equal(new PointF(64, 64), hexagonal.FoilHole.Center);
             Assert.Null(square.FoilHole);
+            Assert.False(nothingFound.CustomData.ContainsKey(Key));
             Assert.Equal(new[] { "Message: Foil hole center not found, performing second attempt" }, reports);
+            // The bright hole finder rejects a hole too far from the centre: no result, not one at (0, 0).
+            hexagonal.Execute(Image(30, 1, 0, (104, 64, 3000)));
+            Assert.Null(hexagonal.FoilHole);
         }
 
         [Fact]
