@@ -34,6 +34,8 @@ namespace Tests.InfrastructureWpf
             var executor = container.Resolve<IOptimizeBeamDatasetAlignmentsExecutor>();
             Assert.IsType<OptimizeBeamDatasetAlignmentsExecutor>(executor);
             Assert.True(container.Resolve<IToolReadinessAvailabilityService>().IsAvailable);
+            // Another executor disposed leaves the client that they share to the module.
+            container.Resolve<IOptimizeBeamDatasetAlignmentsExecutor>().Dispose();
             Assert.Equal(AlignmentExecutionStatus.Ended, await executor.ExecuteDatasetAlignmentsAsync(null, null));
 
             module.Dispose();

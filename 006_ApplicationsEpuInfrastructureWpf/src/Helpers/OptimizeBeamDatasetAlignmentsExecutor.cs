@@ -8,6 +8,7 @@ using Rendario.SharedObjects;
 using Applications.SciencesAppsShared.Types;
 using Applications.SciencesAppsShared.Types.Helpers;
 using Applications.SciencesAppsShared.InfrastructureWpf.Annotations;
+using Applications.SciencesAppsShared.InfrastructureWpf.Utils;
 using ToolReadiness.Client.Interfaces;
 using ToolReadiness.Shared.Models;
 using ToolReadiness.Shared.Models.ServerSentEvents.Dto;
@@ -137,7 +138,8 @@ namespace Applications.Epu.InfrastructureWpf.Helpers
         public void CancelAlignmentExecution()
         {
             Log.Developer2.Information("Cancel dataset alignments execution.");
-            toolReadinessClient.CancelAlignmentAsync();
+            toolReadinessClient.CancelAlignmentAsync()
+                .HandleFaulted(ex => statusUpdateService.ReportError($"Cancel dataset alignments execution failed: {ex.Message}"));
         }
 
         /// <summary>
@@ -237,7 +239,6 @@ namespace Applications.Epu.InfrastructureWpf.Helpers
         /// </summary>
         public void Dispose()
         {
-            toolReadinessClient?.Dispose();
             toolReadinessClient = null;
         }
     }
