@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using Applications.Epu.Datamodel;
 using Applications.Epu.UseCases;
@@ -20,9 +21,12 @@ namespace Tests.UserInterfaceWpf
         public void ActivationEntersTheTaskAndDeactivationExitsIt()
         {
             var viewModel = new TaskViewModel(data, sync, task, startup);
+            var enterCompleted = new ManualResetEventSlim();
+            viewModel.TaskEnterCompleted += (_, _) => enterCompleted.Set();
 
             viewModel.IsActive = true;
             Assert.Equal((1, 0, 1), (task.Entered, task.Exited, viewModel.Registrations));
+            Assert.True(enterCompleted.Wait(TimeSpan.FromSeconds(5)));
             task.Lock(NavigationLockState.Lock);
             Assert.True(viewModel.IsRunning);
             task.Lock(NavigationLockState.Unlock);

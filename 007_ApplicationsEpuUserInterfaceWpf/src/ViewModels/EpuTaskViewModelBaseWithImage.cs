@@ -55,7 +55,7 @@ namespace Applications.Epu.UserInterfaceWpf.ViewModels
                 RegisterActivationHandlers(task);
 
                 // ReSharper disable once MethodSupportsCancellation
-                task.Enter().HandleFaulted(null).ContinueWith((x) => new Action(() => { TaskEnterCompleted(this, EventArgs.Empty); }));
+                task.Enter().HandleFaulted(null).ContinueWith((x) => TaskEnterCompleted(this, EventArgs.Empty));
             }
             else
             {

@@ -28,6 +28,7 @@ namespace Applications.Epu.UserInterfaceWpf.ViewModels
         private const int InitialNumberOfHolesToSelect = 5;
         private readonly IStatusUpdateService _statusUpdateService;
         private readonly IConfigHelper _configHelper;
+        private readonly IBusyStatusController _busyStatusController;
         private bool _canAddLocation;
         private bool _measurementHolesDisplayed;
         private bool _canRemoveLocation;
@@ -74,6 +75,7 @@ namespace Applications.Epu.UserInterfaceWpf.ViewModels
             _statusUpdateService = statusUpdateService.ThrowWhenNull(nameof(statusUpdateService));
             Task = holeSelectionTask.ThrowWhenNull(nameof(holeSelectionTask));
             _configHelper = configHelper.ThrowWhenNull(nameof(configHelper));
+            _busyStatusController = busyStatusController;
             _smartEpuViewModel = smartEpuViewModel.ThrowWhenNull(nameof(smartEpuViewModel));
             InitializeFastScreeningSettings();
             _imageAcquisitionNotAllowedMessageShown = false;
@@ -106,19 +108,9 @@ namespace Applications.Epu.UserInterfaceWpf.ViewModels
             MouseLeftButtonDownCommand = new DelegateCommand<Point?>(OnMouseLeftButtonDown);
             MouseWheelCommand = new DelegateCommand<MouseWheelEventArgs>(OnMouseWheel);
 
-            Task.TargetAreaSelectionDataViewChanged += (_, _) =>
-            {
-                // should raise the canExecute event for all commands and to update the visible state
-                RaiseCanExecuteChangedForAllBaseCommands();
-                MeasurementHolesDisplayed = false;
-                IsMicroscopeImageAcquired = Task.TargetAreaSelectionDataView.CurrentGridSquareData.ImageDataModel.MicroscopeImage != null;
-            };
+            Task.TargetAreaSelectionDataViewChanged += Task_TargetAreaSelectionDataViewChanged;
 
-            busyStatusController.IsBusyChanged += (_, _) =>
-                {
-                    IsInstrumentLocked = busyStatusController.IsBusy;
-                    UpdateAllRibbonButtons();
-                };
+            busyStatusController.IsBusyChanged += BusyStatusController_IsBusyChanged;
 
             SelectAllHolesCommand = new BusyLockAwareDelegateCommand(Task.SelectAllLocations, () => !SelectionBrushActivated && _canSelectAll, busyStatusController);
             UnselectAllHolesCommand = new BusyLockAwareDelegateCommand(Task.UnselectAllLocations, () => !SelectionBrushActivated && _canUnselectAll, busyStatusController);
@@ -582,6 +574,20 @@ namespace Applications.Epu.UserInterfaceWpf.ViewModels
             e.Confirmed = requestInfo.UserResponse == MessageBoxResult.OK;
         }
 
+        private void Task_TargetAreaSelectionDataViewChanged(object sender, EventArgs e)
+        {
+            // should raise the canExecute event for all commands and to update the visible state
+            RaiseCanExecuteChangedForAllBaseCommands();
+            MeasurementHolesDisplayed = false;
+            IsMicroscopeImageAcquired = Task.TargetAreaSelectionDataView.CurrentGridSquareData.ImageDataModel.MicroscopeImage != null;
+        }
+
+        private void BusyStatusController_IsBusyChanged(object sender, EventArgs e)
+        {
+            IsInstrumentLocked = _busyStatusController.IsBusy;
+            UpdateAllRibbonButtons();
+        }
+
         private void Task_TaskActivated(object sender, EventArgs e)
         {
             IsActive = true;
@@ -644,6 +650,9 @@ namespace Applications.Epu.UserInterfaceWpf.ViewModels
             if (disposing)
             {
                 Task.PropertyChanged -= HoleSelectionOnPropertyChanged;
+                Task.PropertyChanged -= OnAutoPrepRunningChanged;
+                Task.TargetAreaSelectionDataViewChanged -= Task_TargetAreaSelectionDataViewChanged;
+                _busyStatusController.IsBusyChanged -= BusyStatusController_IsBusyChanged;
                 Task.I0CalibrationInteractionRequested -= Task_I0CalibrationInteractionRequested;
                 Task.TaskActivated -= Task_TaskActivated;
                 Task.RedoConfirmationInteractionRequested -= Task_RedoConfirmationInteractionRequested;
