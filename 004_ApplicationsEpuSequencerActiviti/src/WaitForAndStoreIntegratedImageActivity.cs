@@ -81,6 +81,7 @@ namespace Applications.Epu.Sequencer.Activities
             catch (ObjectDisposedException)
             {
                 Log.Developer2.Information($"Activity: {Id} aborted during execution.");
+                Image = null;
             }
 
             if (Image == null)

@@ -62,6 +62,12 @@ namespace Tests.Sequencer
 
             Assert.Equal(2, sent.Count);
             Assert.Empty(Directory.GetFiles(destination));
+
+            // Aborted on a re-run: the earlier image is neither sent nor announced again.
+            factory.LastCreatedTask.Dispose();
+            Execute();
+            Assert.Null(activity.Image);
+            Assert.Equal((2, 2), (sent.Count, announced.Count));
         }
 
         [Theory]
