@@ -166,7 +166,7 @@ namespace Applications.Epu.AutoFunctions.BusinessLogic
           SetObjectiveOperator();
         } catch (TaskFailedException ex) {
           StatusUpdateService.ReportNotification($"Failed to change Objective Aperture: {ex.Message}");
-          return;
+          throw;
         }
         CheckExecutionStatus();
 
@@ -219,8 +219,8 @@ namespace Applications.Epu.AutoFunctions.BusinessLogic
             StatusUpdateService.ReportNotification("Move the stage to a sacrificial area (a gridsquare containing clean carbon support film) via the right mouse-click context menu. Upon completion of the stage move, press resume to continue the optimize optics procedure.");
             Log.Developer2.Information("Hole image is acquired, pausing for user confirmation.");
             Pause();
-            CheckExecutionStatus();
             StopRequestingVacuumPosition?.Invoke(this, EventArgs.Empty);
+            CheckExecutionStatus();
             if (VacuumPixelPosition != null) {
               var vacuumStagePosition = BasicCalibration.GetStagePosition(atlasImage, ((Point)VacuumPixelPosition).ToPointF());
               if (atlas.AtlasAlignmentTransformation != null) {

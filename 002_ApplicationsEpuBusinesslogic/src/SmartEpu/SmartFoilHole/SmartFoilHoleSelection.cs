@@ -73,6 +73,8 @@ namespace Applications.Epu.Businesslogic.SmartEpu.SmartFoilHole
             (string preparationRunId, string datasetId) = await this.DMPService.PreparationRun
                 .StartPreparationRunAsync(this.SmartFoilHolePreparationRunData.DMPSession, Epu, $"{this.SessionId}", Constants.Constants.AllowedScreeningStepTypeNames, "spa.epu.screening");
             this.PreparationRunFinalized = false;
+            this.SmartFoilHolePreparationRunData.PreparationRunId = preparationRunId;
+            this.SmartFoilHolePreparationRunData.DataSetId = datasetId;
 
             await this.DecisionServiceConnectionSink.NotifySessionCreatedAsync(
                 this.SessionId,
@@ -88,9 +90,6 @@ namespace Applications.Epu.Businesslogic.SmartEpu.SmartFoilHole
             {
                 await this.DecisionServiceConnectionSink.DeleteMatchingDecision(this.SessionId, this.CurrentGridSquare.Id, DecisionService.Data.Enums.DecisionType.FoilHole);
             }
-
-            this.SmartFoilHolePreparationRunData.PreparationRunId = preparationRunId;
-            this.SmartFoilHolePreparationRunData.DataSetId = datasetId;
 
             return this;
         }
