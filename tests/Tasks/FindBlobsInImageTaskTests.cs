@@ -7,7 +7,7 @@ using Rendario.Applications.Common.Tasks;
 using Rendario.Imaging;
 using Xunit;
 
-namespace Tests.ApplicationsEPUTasks
+namespace Tests.Tasks
 {
     public class FindBlobsInImageTaskTests
     {

@@ -6,9 +6,9 @@ using Applications.EPU.Tasks;
 using Rendario.Applications.Common.Tasks;
 using Rendario.Imaging;
 using Xunit;
-using static Tests.ApplicationsEPUTasks.FindBlobsInImageTaskTests;
+using static Tests.Tasks.FindBlobsInImageTaskTests;
 
-namespace Tests.ApplicationsEPUTasks
+namespace Tests.Tasks
 {
     public class FindBrightHoleCenterTaskTests
     {

@@ -8,9 +8,9 @@ using Rendario.Applications.Common.Services;
 using Rendario.SharedObjects;
 using Rendario.Types;
 using Xunit;
-using static Tests.ApplicationsEPUTasks.FindBlobsInImageTaskTests;
+using static Tests.Tasks.FindBlobsInImageTaskTests;
 
-namespace Tests.ApplicationsEPUTasks
+namespace Tests.Tasks
 {
     public class FindFoilHoleCenterProxyTests
     {
