@@ -197,14 +197,14 @@ namespace Applications.EPU.Tasks
 
 #pragma warning disable S878
                             // Find the maximum value in the current range grid
-                            for (var x = originY; x < originY + range; x++)
-                            for (var y = originX; y < originX + range; y++)
+                            for (var y = originY; y < originY + range; y++)
+                            for (var x = originX; x < originX + range; x++)
 #pragma warning restore 
                             {
-                                if (maskAccessor[x, y] > 0 && accessor[x, y] > accessor[localMaxY, localMaxX])
+                                if (maskAccessor[y, x] > 0 && accessor[y, x] > accessor[localMaxY, localMaxX])
                                 {
-                                    localMaxX = y;
-                                    localMaxY = x;
+                                    localMaxX = x;
+                                    localMaxY = y;
                                 }
                             }
 
@@ -214,24 +214,24 @@ namespace Applications.EPU.Tasks
                                 continue;
                             }
 
-                            var lowX = Math.Max(localMaxY - range, 0);
-                            var lowY = Math.Max(localMaxX - range, 0);
-                            var highX = Math.Min(localMaxY + range, image.Size.Height - 1);
-                            var highY = Math.Min(localMaxX + range, image.Size.Width - 1);
+                            var lowY = Math.Max(localMaxY - range, 0);
+                            var lowX = Math.Max(localMaxX - range, 0);
+                            var highY = Math.Min(localMaxY + range, image.Size.Height - 1);
+                            var highX = Math.Min(localMaxX + range, image.Size.Width - 1);
                             var addToResults = true;
 
-                            for (var localX = lowX; localX <= highX; localX++)
+                            for (var localY = lowY; localY <= highY; localY++)
                             {
-                                for (var localY = lowY; localY <= highY; localY++)
+                                for (var localX = lowX; localX <= highX; localX++)
                                 {
                                     // We found a bigger peak in the wider grid area, so this is not a
                                     // local maximum
-                                    if (localX < originY ||
-                                        localX >= originY + range ||
-                                        localY < originX ||
-                                        localY >= originX + range)
+                                    if (localY < originY ||
+                                        localY >= originY + range ||
+                                        localX < originX ||
+                                        localX >= originX + range)
                                     {
-                                        if (accessor[localX, localY] > accessor[localMaxY, localMaxX])
+                                        if (accessor[localY, localX] > accessor[localMaxY, localMaxX])
                                         {
                                             addToResults = false;
                                             break;
