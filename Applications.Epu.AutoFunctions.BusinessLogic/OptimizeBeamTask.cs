@@ -299,13 +299,13 @@ namespace Applications.Epu.AutoFunctions.BusinessLogic
         .Where(x => AreOpticsSame(x.Optics, previousDataAcquisitionOptics))
         .Where(x => !AreOpticsSame(x.Optics, updatedDataAcquisitionOptics))
         .Select(x => x.Key)
-        .ToArray<string>();
+        .ToArray();
 
       foreach (string settingId in settingsIdToUpdate) {
         OpticsSettingsService.GetOptics(settingId);
       }
       string settingName = settingsIdToUpdate
-        .Prepend<string>(ExperimentSettingsId.Relax.ToDescriptionString())
+        .Prepend(ExperimentSettingsId.Relax.ToDescriptionString())
         .Aggregate((a, b) => a + ", " + b);
       StatusUpdateService.ReportStatus($"The following preset optics were updated: {settingName}");
     }

@@ -13,10 +13,10 @@ namespace Applications.Epu.Sequencer.Activities
 {
     public interface IWaitForAndStoreIntegratedImageActivity : Applications.SciencesAppsShared.Sequencer.Core.New.IFunctionalActivity
     {
-        Rendario.SharedObjects.Acquisition AcquisitionSettings { get; set; }
-        Rendario.SharedObjects.MicroscopeImage Image { get; set; }
-        Applications.SciencesAppsShared.Activities.IImageListener ImageListener { get; set; }
-        System.IServiceProvider ImageListenerServiceProvider { get; set; }
+        Acquisition AcquisitionSettings { get; set; }
+        MicroscopeImage Image { get; set; }
+        IImageListener ImageListener { get; set; }
+        IServiceProvider ImageListenerServiceProvider { get; set; }
         bool ShouldCopyGainReferenceFile { get; set; }
         string DestinationPath { get; set; }
     }

@@ -8,7 +8,6 @@ using Rendario.Applications.Common.Services;
 using Rendario.Applications.Common.Tasks;
 using Rendario.SharedObjects;
 using Rendario.Types;
-using FindFoilHoleCenterTask = Rendario.Applications.Common.Tasks.FindFoilHoleCenterTask;
 
 namespace Applications.Epu.Tasks
 {

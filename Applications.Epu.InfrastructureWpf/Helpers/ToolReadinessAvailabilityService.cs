@@ -55,13 +55,10 @@ namespace Applications.Epu.InfrastructureWpf.Helpers
 
                 lock (syncLock)
                 {
-                    var currentValue = isAvailable.GetValueOrDefault();
-
                     if (isAvailable == null)
                     {
-                        currentValue = toolReadinessClient.IsServerAvailable().Result &&
-                                       !toolReadinessClient.GetSystemType().Result.Equals(unsupportedSystem);
-                        isAvailable = currentValue;
+                        isAvailable = toolReadinessClient.IsServerAvailable().Result &&
+                                      !toolReadinessClient.GetSystemType().Result.Equals(unsupportedSystem);
                     }
                 }
 
