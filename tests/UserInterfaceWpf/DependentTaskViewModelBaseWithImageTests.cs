@@ -17,6 +17,10 @@ namespace Tests.UserInterfaceWpf
         private readonly EnterableTask task = new EnterableTask();
         private readonly Startup startup = new Startup();
 
+        // Entering completes in a thread pool continuation. The test host and the other tests keep the pool's threads
+        // busy, and on a loaded machine the pool may take longer than the wait below to grow; give it threads up front.
+        static DependentTaskViewModelBaseWithImageTests() => ThreadPool.SetMinThreads(Environment.ProcessorCount * 8, Environment.ProcessorCount * 8);
+
         [Fact]
         public void ActivationEntersTheTaskAndDeactivationExitsIt()
         {
@@ -26,7 +30,7 @@ namespace Tests.UserInterfaceWpf
 
             viewModel.IsActive = true;
             Assert.Equal((1, 0, 1), (task.Entered, task.Exited, viewModel.Registrations));
-            Assert.True(enterCompleted.Wait(TimeSpan.FromSeconds(5)));
+            Assert.True(enterCompleted.Wait(TimeSpan.FromSeconds(30)));
             task.Lock(NavigationLockState.Lock);
             Assert.True(viewModel.IsRunning);
             task.Lock(NavigationLockState.Unlock);
